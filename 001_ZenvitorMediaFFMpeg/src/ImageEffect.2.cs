@@ -1,0 +1,22 @@
+using System;
+
+namespace Zenvitor.Media.FFMpeg
+{
+    /// <summary>
+    /// Flags: a value of 3 means both encoder and muxer have finished.
+    /// </summary>
+    [Flags]
+    public enum OSTFinished
+    {
+        ENCODER_FINISHED = 1,
+        MUXER_FINISHED = 2
+    }
+
+    /// <summary>
+    /// Commands sent to a running task.
+    /// </summary>
+    public enum TaskCmd
+    {
+        CMD_PROCESS, CMD_PAUSE, CMD_STOP
+    }
+}
