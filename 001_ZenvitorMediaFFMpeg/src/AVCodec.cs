@@ -4,8 +4,8 @@ using System.Runtime.InteropServices;
 namespace Zenvitor.Media.FFMpeg
 {
     /// <summary>
-    /// Layout must match the native AVCodec of the loaded library exactly. An offset error moves
-    /// every later field, so invoking init, decode or close would call through the wrong pointer.
+    /// Layout must match the public part of FFmpeg 5.1's AVCodec exactly; the private part that
+    /// follows in the library must not be read.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct AVCodec
@@ -32,6 +32,7 @@ namespace Zenvitor.Media.FFMpeg
         /// @see AV_CODEC_CAP_*
         /// </summary>
         public int capabilities;
+        public byte max_lowres;                     ///< maximum value for lowres supported by the decoder
 
         /// <summary>
         /// Read these lists element by element up to the terminator: {0,0} for frame rates, -1 for
@@ -45,87 +46,22 @@ namespace Zenvitor.Media.FFMpeg
         public IntPtr channel_layouts; /// array of support channel layouts, or NULL if unknown. array is terminated by 0
 
         /// <summary>
-        /// Maximum value of lowres supported by the decoder, no direct access, use
-        /// av_codec_get_max_lowres()
-        /// </summary>
-        public byte max_lowres;
-
-        /// <summary>
-        /// These are native pointers. next links the registered codecs and is IntPtr.Zero on the
-        /// last one.
+        /// These are native pointers.
         /// </summary>
         public IntPtr priv_class; //production to AVClass
         public IntPtr profiles; //production to AVProfile *
+        public IntPtr wrapper_name; //const char *
+        public IntPtr ch_layouts; //production to AVChannelLayout *, terminated by a zeroed layout
 
         /// <summary>
-        /// size of private data, so that it can be allocated in the wrapper
+        /// The decoder uses the buffer callback (AV_CODEC_CAP_DR1).
         /// </summary>
-        public int priv_data_size;
-        public IntPtr next; //production to AVCodec *
+        public const int CODEC_CAP_DR1 = 0x0002;
 
         /// <summary>
-        /// Callback to copy the states from another thread's context after
-        /// CODEC_CAP_UPDATE_THREAD_CONTEXT is set, for thread w/o CODEC_CAP_FRAME_THREADS,
-        /// this is not required for now, but should be set properly if any
+        /// Gone in 5.1, where edge emulation is always on; it sets no bit.
         /// </summary>
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public InitThreadCopyCallback init_thread_copy;
-
-        /// <summary>
-        /// Callback that should be implemented if any state update a every
-        /// packet is required
-        /// package can be:
-        /// h264 slice/nalu,
-        /// mpeg2 picture,
-        /// theora slice
-        /// </summary>
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public UpdateThreadContextCallback update_thread_context;
-
-        //production	const AVOption *
-        public IntPtr defaults;
-
-
-        /// <summary>
-        /// Initialize codec static data, called from avcodec_register()
-        /// </summary>
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public InitStaticDataCallback init_static_data;
-
-        #region Decoding-specific / Encoding-specific
-        /// <summary>
-        /// Decoders and encoders fill different callbacks, and any callback not provided arrives as
-        /// a null delegate.
-        /// </summary>
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public InitCallback init;
-
-
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public EncodeSubCallback encode_sub;
-
-        /// <summary>
-        /// encode data to an AVPacket
-        /// <seealso cref="avcodec_encode_audio2()"/>
-        /// <seealso cref="avcodec_encode_video2()"/>
-        /// </summary>
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public Encode2Callback encode2;
-
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public DecodeCallback decode;
-        #endregion
-
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public CloseCallback close;
-
-        /// <summary>
-        /// flush buffers.
-        /// Will be called when seeking
-        /// </summary>
-        [MarshalAs(UnmanagedType.FunctionPtr)]
-        public FlushCallback flush;
-
+        public const int CODEC_FLAG_EMU_EDGE = 0;
 
         /// <summary>
         /// With ref AVCodecContext, any changes native code makes to the context are visible in the

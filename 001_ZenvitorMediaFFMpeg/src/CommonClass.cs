@@ -205,6 +205,11 @@ namespace Zenvitor.Media.FFMpeg
         }
 
         /// <summary>
+        /// FFmpeg's AVERROR_EXPERIMENTAL: the codec is experimental and needs -strict -2.
+        /// </summary>
+        public const int AVERROR_EXPERIMENTAL = -0x2bb2afa8;
+
+        /// <summary>
         /// On ties, FFMIN returns a and FFMAX returns b.
         /// </summary>
         public static T FFMIN<T>(T a, T b) where T : IComparable<T>
@@ -1058,7 +1063,7 @@ namespace Zenvitor.Media.FFMpeg
             {
                 task.in_reso_h = acc.height;
                 task.in_reso_w = acc.width;
-                task.in_vbitrate = acc.bit_rate;
+                task.in_vbitrate = (int)acc.bit_rate;
                 task.in_vcname = Marshal.PtrToStringAnsi(AVCodecDll.avcodec_get_name(acc.codec_id));
                 task.in_framerate = (double)video_st.r_frame_rate.num / (double)video_st.r_frame_rate.den;
                 // Inputs above 60 fps get an output frame rate of 25.
@@ -1076,7 +1081,7 @@ namespace Zenvitor.Media.FFMpeg
                 AVUtil.av_get_channel_layout_string(sptr, 128, AVUtil.av_get_channel_layout_nb_channels(acc2.channel_layout), acc2.channel_layout);
                 task.in_channel_layout = Marshal.PtrToStringAnsi(sptr);
                 Marshal.FreeHGlobal(sptr);
-                task.in_abitrate = acc2.bit_rate;
+                task.in_abitrate = (int)acc2.bit_rate;
             }
 
             task.bitrate = ic.bit_rate;

@@ -5,7 +5,7 @@ using System.IO;
 using Zenvitor.Infrastructure.Utility;
 using System.Windows.Forms;
 using System.Globalization;
-using Zenvitor.Media.Common;
+using Utility = Zenvitor.Infrastructure.Utility;
 using System.Drawing;
 
 namespace Zenvitor.Media.FFMpeg
@@ -1613,7 +1613,7 @@ namespace Zenvitor.Media.FFMpeg
                             }
 
                             if (task.last_stream != task.subtitle_stream)
-                                task.sub_temp_path = Zenvitor.Media.Common.SubtitleInfo.GetTem_embeddedsubtitle(task.in_file, audio_index);
+                                task.sub_temp_path = SubtitleInfo.GetTem_embeddedsubtitle(task.in_file, audio_index);
                             if (task.sub_temp_path == null)
                                 return -1;
                             task.sub_info.sub_temp_path = task.sub_temp_path;
@@ -2066,7 +2066,7 @@ namespace Zenvitor.Media.FFMpeg
                             }
 
                             if (last_stream != _subtitle_stream)
-                                sub_temp_path = Zenvitor.Media.Common.SubtitleInfo.GetTem_embeddedsubtitle(_in_file, audio_index);
+                                sub_temp_path = SubtitleInfo.GetTem_embeddedsubtitle(_in_file, audio_index);
                             if (sub_temp_path == null)
                                 return null;
                             _sub_info.sub_temp_path = sub_temp_path;

@@ -1,9 +1,4 @@
-using Zenvitor.CommonLib.Common;
-using Zenvitor.CommonLib.FFMpeg;
-using Zenvitor.CommonLib.Infrastructure;
-using Zenvitor.CommonLib.Utility;
 using Zenvitor.Infrastructure.Utility;
-using Zenvitor.Media.FFMpeg.Utility;
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;

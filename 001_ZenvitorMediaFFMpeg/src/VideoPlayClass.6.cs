@@ -271,7 +271,7 @@ namespace Zenvitor.Media.FFMpeg
                                 }
                                 if (temptask != null)
                                 {
-                                    CommonClass.CopyValue<ConvertTask>(this.temptask, this.playtask);
+                                    CommonClass.CopyValue(this.temptask, this.playtask);
 
                                     // A non-zero adelay switches sync to the audio clock.
                                     if (temptask.adelay != 0 && g_is != null && g_is.av_sync_type != AV_SYNC.AV_SYNC_AUDIO_MASTER)

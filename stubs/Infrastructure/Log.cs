@@ -11,6 +11,8 @@ namespace Zenvitor.Infrastructure.Utility
 
         public static void E(string message) { logger.Error(message); }
 
+        public static void E(string format, params object[] args) { logger.Error(string.Format(format, args)); }
+
         public static void E(Exception ex) { logger.Error(ex.Message, ex); }
 
         public static void W(string message) { logger.Warn(message); }

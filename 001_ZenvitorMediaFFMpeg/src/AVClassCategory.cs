@@ -1,0 +1,27 @@
+namespace Zenvitor.Media.FFMpeg
+{
+    /// <summary>
+    /// Categories of an AVClass, values as libavutil/log.h of FFmpeg 5.1.
+    /// </summary>
+    public enum AVClassCategory
+    {
+        AV_CLASS_CATEGORY_NA = 0,
+        AV_CLASS_CATEGORY_INPUT,
+        AV_CLASS_CATEGORY_OUTPUT,
+        AV_CLASS_CATEGORY_MUXER,
+        AV_CLASS_CATEGORY_DEMUXER,
+        AV_CLASS_CATEGORY_ENCODER,
+        AV_CLASS_CATEGORY_DECODER,
+        AV_CLASS_CATEGORY_FILTER,
+        AV_CLASS_CATEGORY_BITSTREAM_FILTER,
+        AV_CLASS_CATEGORY_SWSCALER,
+        AV_CLASS_CATEGORY_SWRESAMPLER,
+        AV_CLASS_CATEGORY_DEVICE_VIDEO_OUTPUT = 40,
+        AV_CLASS_CATEGORY_DEVICE_VIDEO_INPUT,
+        AV_CLASS_CATEGORY_DEVICE_AUDIO_OUTPUT,
+        AV_CLASS_CATEGORY_DEVICE_AUDIO_INPUT,
+        AV_CLASS_CATEGORY_DEVICE_OUTPUT,
+        AV_CLASS_CATEGORY_DEVICE_INPUT,
+        AV_CLASS_CATEGORY_NB  ///< not part of ABI/API
+    }
+}

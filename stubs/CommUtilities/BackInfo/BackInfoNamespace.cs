@@ -1,0 +1,9 @@
+// Stand-in for the maker's Zenvitor.CommUtilities library (not available): part 002 names its namespace
+// Zenvitor.CommUtilities.BackInfo only in a using directive (RegisterMgr.cs) and calls nothing from it.
+// This empty type only makes the namespace exist so that the using directive compiles.
+namespace Zenvitor.CommUtilities.BackInfo
+{
+    public static class BackInfoNamespace
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the maker's Zenvitor.Common library (not available): part 002 names its namespace
+// Zenvitor.Common.HotKeys only in a using directive (FreeRecorder.cs) and calls nothing from it.
+// This empty type only makes the namespace exist so that the using directive compiles.
+namespace Zenvitor.Common.HotKeys
+{
+    public static class HotKeysNamespace
+    {
+    }
+}
