@@ -3,6 +3,9 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 
+// FFmpeg, SDL and the forms share process-wide state, as in the program: one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Zenvitor.Tests
 {
     /// <summary>Makes test media with Debian's ffmpeg program and reads results back with ffprobe.</summary>

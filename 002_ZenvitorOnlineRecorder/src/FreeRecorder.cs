@@ -145,7 +145,7 @@ namespace Zenvitor.OnlineRecorder
     /// interface, so swapping the implementation reskins the application without touching the
     /// controls.
     /// </summary>
-    interface IResTable
+    partial interface IResTable
     {
         #region Primitive
 

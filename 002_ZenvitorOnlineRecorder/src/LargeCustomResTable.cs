@@ -9,7 +9,7 @@ namespace Zenvitor.OnlineRecorder
     /// ResourceOnline entries it names. Most images use the "_x2" or "_2x" entries. Any caching or
     /// copying of an image is left to ResourceOnline.
     /// </summary>
-    class LargeCustomResTable : IResTable
+    partial class LargeCustomResTable : IResTable
     {
         /// <summary>
         /// Color.FromArgb with three arguments gives a fully opaque colour (alpha 255). The same

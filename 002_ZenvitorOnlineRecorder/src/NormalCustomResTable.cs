@@ -9,7 +9,7 @@ namespace Zenvitor.OnlineRecorder
     /// holds no state, so a variant theme can implement IResTable with other values without
     /// touching the controls that read them.
     /// </summary>
-    class NormalCustomResTable : IResTable
+    partial class NormalCustomResTable : IResTable
     {
         #region IResTable 成员字体与色彩
 

@@ -275,11 +275,11 @@ namespace Zenvitor.OnlineRecorder
                 int pos1 = leftPanelWidth - radius;
 
                 gp.AddLine(0, 0, pos1, 0);
-                gp.AddBeziers(
+                gp.AddBeziers(new[] {
                     new PointF(pos1, 0),
                     new PointF(leftPanelWidth, Height / 3),
                     new PointF(leftPanelWidth, Height * 2 / 3),
-                    new PointF(pos1, Height));
+                    new PointF(pos1, Height) });
                 gp.AddLine(pos1, Height, 0, Height);
                 gp.AddLine(0, Height, 0, 0);
                 e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;

@@ -21,6 +21,11 @@ namespace Zenvitor.OnlineRecorder
 
         public static string RecCloudUpload { get { return ProductPageWidthSlash + "user/upload/"; } }
 
+        public static string ShowMoreAbout { get { return ProductPageWidthSlash + "about"; } }
+
+        // No trailing slash: callers append "/" and the query.
+        public static string ShowMoreUploadManager { get { return ProductPageWidthSlash + "user/upload"; } }
+
         private static string AddVersionAppType(string str)
         {
             if (string.IsNullOrEmpty(str))

@@ -9,14 +9,14 @@ namespace Zenvitor.OnlineRecorder.Resource {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class ResShowMore {
+    internal class ResourceOnline {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal ResShowMore() {
+        internal ResourceOnline() {
         }
         
         /// <summary>
@@ -26,7 +26,7 @@ namespace Zenvitor.OnlineRecorder.Resource {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Zenvitor.OnlineRecorder.Resource.ResShowMore", typeof(ResShowMore).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Zenvitor.OnlineRecorder.Resource.ResourceOnline", typeof(ResourceOnline).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -712,6 +712,13 @@ namespace Zenvitor.OnlineRecorder.Resource {
             }
         }
         
+        internal static System.Drawing.Bitmap close_black_normal {
+            get {
+                object obj = ResourceManager.GetObject("close_black_normal", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap close_down {
             get {
                 object obj = ResourceManager.GetObject("close_down", resourceCulture);
@@ -740,9 +747,37 @@ namespace Zenvitor.OnlineRecorder.Resource {
             }
         }
         
+        internal static System.Drawing.Bitmap close_red_down {
+            get {
+                object obj = ResourceManager.GetObject("close_red_down", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap close_red_hover {
+            get {
+                object obj = ResourceManager.GetObject("close_red_hover", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap close_x2 {
             get {
                 object obj = ResourceManager.GetObject("close_x2", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap cloudStorage {
+            get {
+                object obj = ResourceManager.GetObject("cloudStorage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap cloudStorage_2x {
+            get {
+                object obj = ResourceManager.GetObject("cloudStorage_2x", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -943,9 +978,9 @@ namespace Zenvitor.OnlineRecorder.Resource {
             }
         }
         
-        internal static System.Drawing.Bitmap dropbox {
+        internal static System.Drawing.Bitmap Dropbox {
             get {
-                object obj = ResourceManager.GetObject("dropbox", resourceCulture);
+                object obj = ResourceManager.GetObject("Dropbox", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -1521,6 +1556,27 @@ namespace Zenvitor.OnlineRecorder.Resource {
             get {
                 object obj = ResourceManager.GetObject("help_x2", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Icon ico_online_recorder {
+            get {
+                object obj = ResourceManager.GetObject("ico_online_recorder", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Icon ico_paused {
+            get {
+                object obj = ResourceManager.GetObject("ico_paused", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Icon ico_recording {
+            get {
+                object obj = ResourceManager.GetObject("ico_recording", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
             }
         }
         
@@ -4275,9 +4331,9 @@ namespace Zenvitor.OnlineRecorder.Resource {
             }
         }
         
-        internal static System.Drawing.Bitmap vimeo {
+        internal static System.Drawing.Bitmap Vimeo {
             get {
-                object obj = ResourceManager.GetObject("vimeo", resourceCulture);
+                object obj = ResourceManager.GetObject("Vimeo", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -4625,9 +4681,9 @@ namespace Zenvitor.OnlineRecorder.Resource {
             }
         }
         
-        internal static System.Drawing.Bitmap youtube {
+        internal static System.Drawing.Bitmap YouTube {
             get {
-                object obj = ResourceManager.GetObject("youtube", resourceCulture);
+                object obj = ResourceManager.GetObject("YouTube", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

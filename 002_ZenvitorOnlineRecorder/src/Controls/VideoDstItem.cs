@@ -1,0 +1,135 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+namespace Zenvitor.OnlineRecorder.Controls
+{
+    /// <summary>
+    /// One destination in a list of places to send a video: an icon, then a small description
+    /// line ("Upload to") above the destination's name. Selected, or under the pointer, the item
+    /// is filled with SelectedBackColor and shows the hover icon.
+    /// </summary>
+    public class VideoDstItem : Control
+    {
+        private static readonly int LEFT = DpiHelper.GetScaledValue(20, ScaleXY.X);
+        private static readonly int GAP = DpiHelper.GetScaledValue(12, ScaleXY.X);
+
+        private Image normalImage;
+        private Image hoverImage;
+        private Size imageSize = Size.Empty;
+        private string descText = "";
+        private string destionText = "";
+        private bool selected;
+        private Color selectedBackColor = Color.Gray;
+        private bool mouseHover;
+
+        public VideoDstItem()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
+                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
+            SetStyle(ControlStyles.Selectable, false);
+            Cursor = Cursors.Hand;
+        }
+
+        [DefaultValue("")]
+        public string DescText
+        {
+            get { return descText; }
+            set { descText = value ?? ""; Invalidate(); }
+        }
+
+        [DefaultValue("")]
+        public string DestionText
+        {
+            get { return destionText; }
+            set { destionText = value ?? ""; Invalidate(); }
+        }
+
+        public Size ImageSize
+        {
+            get { return imageSize; }
+            set { imageSize = value; Invalidate(); }
+        }
+
+        [DefaultValue(false)]
+        public bool Selected
+        {
+            get { return selected; }
+            set { selected = value; Invalidate(); }
+        }
+
+        public Color SelectedBackColor
+        {
+            get { return selectedBackColor; }
+            set { selectedBackColor = value; Invalidate(); }
+        }
+
+        /// <summary>
+        /// Sets the icon and its hover look (a missing hover icon falls back to the normal one).
+        /// </summary>
+        public void SetImages(Image normal, Image hover)
+        {
+            normalImage = normal;
+            hoverImage = hover;
+            Invalidate();
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            Graphics g = e.Graphics;
+            bool hot = selected || mouseHover;
+            if (hot)
+            {
+                using (Brush back = new SolidBrush(selectedBackColor))
+                {
+                    g.FillRectangle(back, ClientRectangle);
+                }
+            }
+
+            Image img = (hot ? hoverImage : null) ?? normalImage;
+            Size size = !imageSize.IsEmpty ? imageSize : img != null ? img.Size : Size.Empty;
+            Rectangle imgRect = new Rectangle(LEFT, (Height - size.Height) / 2, size.Width, size.Height);
+            if (img != null && size.Width > 0)
+            {
+                g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                g.DrawImage(img, imgRect);
+            }
+
+            int textLeft = imgRect.Right + GAP;
+            Rectangle textRect = new Rectangle(textLeft, 0, Math.Max(0, Width - textLeft), Height);
+            if (string.IsNullOrEmpty(descText))
+            {
+                TextRenderer.DrawText(g, destionText, Font, textRect, ForeColor,
+                    TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis);
+                return;
+            }
+
+            Rectangle upper = new Rectangle(textRect.Left, 0, textRect.Width, Height / 2);
+            Rectangle lower = new Rectangle(textRect.Left, Height / 2, textRect.Width, Height - Height / 2);
+            TextRenderer.DrawText(g, descText, Font, upper, Color.FromArgb(153, 153, 153),
+                TextFormatFlags.Left | TextFormatFlags.Bottom | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis);
+            using (Font bold = new Font(Font, FontStyle.Bold))
+            {
+                TextRenderer.DrawText(g, destionText, bold, lower, ForeColor,
+                    TextFormatFlags.Left | TextFormatFlags.Top | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis);
+            }
+        }
+
+        protected override void OnMouseEnter(EventArgs e)
+        {
+            base.OnMouseEnter(e);
+            mouseHover = true;
+            Invalidate();
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            mouseHover = false;
+            Invalidate();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// OptionsForm.cs names the namespace Zenvitor.OnlineRecorder.Core only in a using directive and
+// reads nothing from it. This empty type only makes the namespace exist so that the using
+// directive compiles.
+namespace Zenvitor.OnlineRecorder.Core
+{
+    static class CoreNamespace
+    {
+    }
+}
