@@ -108,6 +108,9 @@ namespace Zenvitor.Media.FFMpeg
         public static extern IntPtr av_find_input_format(string short_name);
 
         [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]
+        public static extern IntPtr av_guess_format(string short_name, string filename, string mime_type);
+
+        [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]
         public static extern int av_find_best_stream(IntPtr ic, AVMediaType type, int wanted_stream_nb, int related_stream,
                                                      IntPtr decoder_ret, int flags);
 

@@ -1233,7 +1233,7 @@ namespace Zenvitor.Media.FFMpeg
 
             int ret = 0;
             //pathroot为最外层的目标目录文件夹
-            string pathroot = Path.Combine(Path.GetTempPath(), "Zenvitor\\Video Converter Studio");
+            string pathroot = Path.Combine(Path.GetTempPath(), "Zenvitor", "Video Converter Studio");
             try
             {
 
@@ -1291,7 +1291,7 @@ namespace Zenvitor.Media.FFMpeg
                 {
                     // Other formats use a concat demuxer list. The list file name is fixed, so
                     // only one such join can run at a time.
-                    string file = (pathroot + "\\temp.txt");
+                    string file = Path.Combine(pathroot, "temp.txt");
                     StreamWriter sw = new StreamWriter(file, false);
                     foreach (string item in in_file_list)
                     {
@@ -1411,7 +1411,7 @@ namespace Zenvitor.Media.FFMpeg
                 }
                 long total_duration = 0;
 
-                string path1 = targetFolder + "\\temp." + ext;
+                string path1 = Path.Combine(targetFolder, "temp." + ext);
                 task.audio_stream = -1;
                 string path2 = task.out_file ?? "";
                 video_finish = false;
@@ -1462,6 +1462,7 @@ namespace Zenvitor.Media.FFMpeg
                 
                 ConvertTask task2 = new ConvertTask();
                 CopyValue(task, task2);
+                task2.convert_type = task.convert_type;
                 // The second pass takes its duration from an FFmpeg probe of the intermediate file
                 // rather than from the source task. That keeps progress aligned with what is
                 // actually being copied.
@@ -1923,12 +1924,12 @@ namespace Zenvitor.Media.FFMpeg
             try
             {
                 // The script uses a fixed temp path, so a second call overwrites the first.
-                string pathroot = Path.Combine(Path.GetTempPath(), "Zenvitor\\Video Converter Studio");
+                string pathroot = Path.Combine(Path.GetTempPath(), "Zenvitor", "Video Converter Studio");
                 if (!Directory.Exists(pathroot))
                 {
                     Directory.CreateDirectory(pathroot);
                 }
-                path = pathroot + "\\temp.cmd";
+                path = Path.Combine(pathroot, "temp.cmd");
                 // The file is written without a byte-order mark, so the first line starts directly
                 // with its interval.
                 sw = new StreamWriter(path, false, new UTF8Encoding(false));

@@ -380,6 +380,9 @@ namespace Zenvitor.Media.FFMpeg
         public static extern void SDL_GetWindowSize(IntPtr window, out int w, out int h);
 
         [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]
+        public static extern void SDL_SetWindowSize(IntPtr window, int w, int h);
+
+        [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]
         public static extern int SDL_SetWindowFullscreen(IntPtr window, uint flags);
 
         /// <summary>

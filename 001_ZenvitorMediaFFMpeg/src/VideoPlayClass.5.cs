@@ -166,6 +166,12 @@ namespace Zenvitor.Media.FFMpeg
                     }
                 }
 
+                // A refresh with no picture queued (a resize while paused after a seek) shows the
+                // last picture again, as the resized window starts empty.
+                if (queue_empty && is1.force_refresh != 0 && is1.pictq_rindex_shown != 0 && display_disable == 0)
+                {
+                    video_display(is1);
+                }
                 if (!queue_empty)
                 {
                     if (!paused_frame && is1.subtitle_alloc)//如果有字幕存在

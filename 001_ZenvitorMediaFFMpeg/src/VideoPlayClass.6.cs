@@ -187,6 +187,9 @@ namespace Zenvitor.Media.FFMpeg
                                         // the next refresh lays out the picture at the new size.
                                         this.screen_width = cur_stream.width = sdl_event.window.data1;
                                         this.screen_height = cur_stream.height = sdl_event.window.data2;
+                                        // A window made from a picture box hears of no resize by itself
+                                        // under X11: SDL makes its surface again at the new size.
+                                        SDL.SDL_SetWindowSize(this.sdlscreen, sdl_event.window.data1, sdl_event.window.data2);
                                         cur_stream.force_refresh = 1;
                                         continue;
                                     }
@@ -309,7 +312,7 @@ namespace Zenvitor.Media.FFMpeg
             // step, the frames held back during the pause would be dropped as late.
             if (is1.paused != 0)
             {
-                is1.frame_timer = is1.frame_timer + (AVUtil.av_gettime() / (double)1000000 + is1.vidclk.pts_drift - is1.vidclk.pts);
+                is1.frame_timer = is1.frame_timer + (AVUtil.av_gettime_relative() / (double)1000000 + is1.vidclk.pts_drift - is1.vidclk.pts);
                 // -38 is the AVERROR(ENOSYS) value that av_read_pause gives for inputs that cannot
                 // pause. Only other inputs unpause the video clock here.
                 if (is1.read_pause_return != -38)

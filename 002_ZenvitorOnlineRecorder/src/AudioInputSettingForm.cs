@@ -102,7 +102,7 @@ namespace Zenvitor.OnlineRecorder
             rddQuality.ComboBox.Items.Clear();
             foreach (enumAudioQuality quality in Qualities)
             {
-                rddQuality.ComboBox.Items.Add(Lang.Get("AudioQuality" + quality));
+                rddQuality.ComboBox.Items.Add(Lang.Get("RecordAudioQuality" + quality));
             }
             btnOK.CustomText = Lang.Get("ButtonOK");
             btnCancel.CustomText = Lang.Get("ButtonCancel");

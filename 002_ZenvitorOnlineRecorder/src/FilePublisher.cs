@@ -79,7 +79,7 @@ namespace Zenvitor.OnlineRecorder
             NewFilePath = Path.Combine(FileDir, fileName);
 
             // The whole recording into its own path: nothing to write.
-            if (SelectedRangeStart == 0 && ClipDuration < 0 && !AddWatermark &&
+            if (SelectedRangeStart == 0 && ClipDuration < 0 && !AddWatermark && !string.IsNullOrEmpty(OrignalFilePath) &&
                 string.Equals(Path.GetFullPath(NewFilePath), Path.GetFullPath(OrignalFilePath), StringComparison.OrdinalIgnoreCase))
             {
                 OnPublishFinished();

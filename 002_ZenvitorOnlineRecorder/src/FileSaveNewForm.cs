@@ -221,16 +221,16 @@ namespace Zenvitor.OnlineRecorder
 		{
 			string outputAutoSaveDir = AppConfig.OutputAutoSaveDir;
 			// Avoids a doubled separator: "C:\Out\" and "C:\Out" both give "C:\Out\a.mp4".
-			if (outputAutoSaveDir.EndsWith("\\"))
+			if (outputAutoSaveDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
 			{
 				return outputAutoSaveDir + fileName;
 			}
-			return outputAutoSaveDir + "\\" + fileName;
+			return outputAutoSaveDir + Path.DirectorySeparatorChar + fileName;
 		}
 
 		private string GetSrcFilePath(string fileName)
 		{
-			return RecordHelper.RecordFileSavedTempDir + "\\" + fileName;
+			return RecordHelper.RecordFileSavedTempDir + Path.DirectorySeparatorChar + fileName;
 		}
 
 		private void WaitTwoSeconds()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -177,6 +178,11 @@ namespace Zenvitor.OnlineRecorder
                     log.WarnFormat("RegisterHotKey not available: {0}.", ex.Message);
                     return false;
                 }
+            }
+            else if (registered.Values.Any(r => r.KeyData == keyData))
+            {
+                // As RegisterHotKey does, a combination that is already taken is refused.
+                return false;
             }
 
             registered[id] = new Registered { Window = hWnd, Info = hotkey, KeyData = keyData };

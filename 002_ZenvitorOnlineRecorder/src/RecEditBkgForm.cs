@@ -374,11 +374,11 @@ namespace Zenvitor.OnlineRecorder
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            if (e.Button != MouseButtons.Left || editMode == EditMode.None || ElementLock)
+            if (e.Button != MouseButtons.Left || editMode == EditMode.None || (ElementLock && textElement == null))
             {
                 return;
             }
-            if (editMode == EditMode.Text)
+            if (editMode == EditMode.Text || textElement != null)
             {
                 if (textElement != null)
                 {

@@ -72,6 +72,7 @@ namespace Zenvitor.OnlineRecorder
         {
             base.OnLoad(e);
             this.SetTopmostNotDebug();
+            LanguageHelper.LanguageChanged += OnLanguageChanged;
         }
 
         protected override void OnClosed(EventArgs e)

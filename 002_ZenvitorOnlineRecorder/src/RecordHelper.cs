@@ -119,6 +119,13 @@ namespace Zenvitor.OnlineRecorder
                     return false;
                 }
 
+                if (AppConfig.RecShowCountdown && !CountdownForm.Run(record.RecOptions.RecordRect))
+                {
+                    log.Info("The countdown was cancelled.");
+                    CurRecord = null;
+                    return false;
+                }
+
                 if (!record.DoRecording())
                 {
                     log.Warn("The recording did not start.");

@@ -6,8 +6,8 @@ namespace Zenvitor.OnlineRecorder
 {
     /// <summary>
     /// Base of the publishers to video and storage sites. The program holds no account of the
-    /// site, so publishing opens the site's upload page in the browser and shows the file in its
-    /// folder, ready to be dropped on the page.
+    /// site, so publishing opens the site's upload page in the browser and tells the user (UploadHintForm)
+    /// which file to upload there; its link shows the file in its folder.
     /// </summary>
     public abstract class ThirdPartyPublisher : VideoPublisher
     {
@@ -28,7 +28,11 @@ namespace Zenvitor.OnlineRecorder
                 return;
             }
             FileManager.OpenUrl(UploadUrl);
-            FileDirectoryHelper.OpenDirectory(Path.GetDirectoryName(OrignalFilePath), OrignalFilePath);
+            using (UploadHintForm hint = new UploadHintForm { FilePath = OrignalFilePath })
+            {
+                hint.StartPosition = CallerForm != null && CallerForm.Visible ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
+                hint.ShowDialog(CallerForm);
+            }
             PublishFinishedState = UploadUrl;
             OnPublishFinished();
         }

@@ -75,7 +75,8 @@ namespace Zenvitor.OnlineRecorder.BaseForms
         {
             FormClosingEventArgs closingArgs = e as FormClosingEventArgs;
             bool byUser = closingArgs == null || closingArgs.CloseReason == CloseReason.UserClosing;
-            if (DisableUserClose && !closingByCode && byUser)
+            // A dialog's DialogResult closes it (Mono reports that close as the user's).
+            if (DisableUserClose && !closingByCode && byUser && !(Modal && DialogResult != DialogResult.None))
             {
                 e.Cancel = true;
             }

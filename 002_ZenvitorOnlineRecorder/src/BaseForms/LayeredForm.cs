@@ -19,7 +19,7 @@ namespace Zenvitor.OnlineRecorder.BaseForms
         {
             this.transparent = transparent;
             Opacity = transparent ? 0D : 1D;
-            Region = transparent ? new Region(Rectangle.Empty) : null;
+            WindowShapeHelper.SetShape(this, transparent ? new Region(Rectangle.Empty) : null);
         }
 
         protected override void OnSizeChanged(System.EventArgs e)
@@ -28,7 +28,7 @@ namespace Zenvitor.OnlineRecorder.BaseForms
             // Some window systems reset the shape on resize; keep the form hidden.
             if (transparent)
             {
-                Region = new Region(Rectangle.Empty);
+                WindowShapeHelper.SetShape(this, new Region(Rectangle.Empty));
             }
         }
     }

@@ -93,6 +93,8 @@ namespace Zenvitor.OnlineRecorder.Controls
             UpdateStyles();
 
             DropDownHeight = DpiHelper.GetScaledValue(240, ScaleXY.Y);
+            // Mono sizes the drop-down list by ItemHeight, not by the heights OnMeasureItem gives.
+            ItemHeight = DpiHelper.GetScaledValue(24, ScaleXY.Y);
         }
         
         #region 事件处理

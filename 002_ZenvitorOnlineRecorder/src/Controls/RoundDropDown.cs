@@ -23,7 +23,15 @@ namespace Zenvitor.OnlineRecorder.Controls
         {
             textBox.BorderStyle = BorderStyle.None;
             textBox.BackColor = Color.White;
-            textBox.TextChanged += (s, e) => OnTextChanged(EventArgs.Empty);
+            textBox.TextChanged += (s, e) =>
+            {
+                // As in a combo box, typed text that is not the picked entry clears the pick.
+                if (listBox.SelectedItem != null && listBox.SelectedItem.ToString() != textBox.Text)
+                {
+                    listBox.SelectedIndex = -1;
+                }
+                OnTextChanged(EventArgs.Empty);
+            };
             AttachInner();
 
             listBox.BorderStyle = BorderStyle.None;
@@ -59,7 +67,8 @@ namespace Zenvitor.OnlineRecorder.Controls
         }
 
         /// <summary>
-        /// The entries offered in the drop-down. SelectedIndex is the entry last picked (or -1).
+        /// The entries offered in the drop-down. SelectedIndex is the entry last picked (or -1
+        /// once other text is typed).
         /// </summary>
         [Browsable(false)]
         public ListBox ListBox

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using log4net;
 using Zenvitor.Media.FFMpeg;
@@ -103,9 +104,26 @@ namespace Zenvitor.OnlineRecorder.WXFFMPEG
                     };
                     totalMs = clipMs;
                 }
+                // FFmpeg's part writes the size and bitrate only for a named encoder: the format's own.
+                IntPtr format = AVFormatDll.av_guess_format(null, DstFile, null);
+                if (format != IntPtr.Zero)
+                {
+                    var outputFormat = (AVOutputFormat)Marshal.PtrToStructure(format, typeof(AVOutputFormat));
+                    IntPtr encoder = AVCodecDll.avcodec_find_encoder(outputFormat.video_codec);
+                    if (encoder != IntPtr.Zero)
+                    {
+                        task.out_vcname = Marshal.PtrToStringAnsi(((AVCodec)Marshal.PtrToStructure(encoder, typeof(AVCodec))).name);
+                    }
+                    // Opus (WebM's sound) takes 48 kHz only.
+                    if (Marshal.PtrToStringAnsi(AVCodecDll.avcodec_get_name(outputFormat.audio_codec)) == "opus")
+                    {
+                        task.out_samplerate = 48000;
+                    }
+                }
                 if (VideoBitrate > 0)
                 {
                     task.out_vbitrate = VideoBitrate * 1000;
+                    task.qscale = -1;
                 }
                 // The source's own size needs no scaling.
                 if (VideoWidth > 0 && VideoHeight > 0 && (VideoWidth != sourceSize.Width || VideoHeight != sourceSize.Height))
@@ -129,10 +147,19 @@ namespace Zenvitor.OnlineRecorder.WXFFMPEG
                     long total = data.duration > 0 ? (long)(data.duration / 1000) : totalMs;
                     ConvertTick(done, total);
                 };
-                convert.ResourceCleanupRegister(task);
-
                 log.InfoFormat("Converting {0} to {1} ({2} ms from {3} ms).", SrcFile, DstFile, totalMs, StartTime);
-                int ret = convert.VideoConvertInit(task);
+                int ret;
+                if (string.Equals(Path.GetExtension(DstFile), ".gif", StringComparison.OrdinalIgnoreCase))
+                {
+                    // A GIF holds pictures only: FFmpeg's part makes it without the sound.
+                    ret = CommonClass.VideoToGIF(new InfoVideoToGIF(SrcFile, DstFile, task.video_stream, task.duration,
+                        task.out_reso_w, task.out_reso_h, 0, task.clip_time_list), convert);
+                }
+                else
+                {
+                    convert.ResourceCleanupRegister(task);
+                    ret = convert.VideoConvertInit(task);
+                }
 
                 if (stopRequested)
                 {
@@ -194,6 +221,9 @@ namespace Zenvitor.OnlineRecorder.WXFFMPEG
                         int.TryParse(mi.Get(StreamKind.Video, 0, "Height"), out height))
                     {
                         size = new Size(width, height);
+                        // FFmpeg's part fits the picture into an output size by the source's ratio.
+                        task.in_reso_w = width;
+                        task.in_reso_h = height;
                     }
                 }
                 if (mi.Count_Get(StreamKind.Audio) > 0)

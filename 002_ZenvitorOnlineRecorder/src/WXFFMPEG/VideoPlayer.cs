@@ -105,14 +105,19 @@ namespace Zenvitor.OnlineRecorder.WXFFMPEG
                 return;
             }
 
-            window = Control.FromHandle(PlayerWindow);
-            var box = window as PictureBox;
+            var box = Control.FromHandle(PlayerWindow) as PictureBox;
             if (box == null)
             {
                 log.Error("No picture box to play into.");
                 return;
             }
 
+            if (window != box)
+            {
+                // SDL hears of no resize of the box under X11: the player is told each new size.
+                box.SizeChanged += (s, e) => Refresh();
+            }
+            window = box;
             player = new VideoPlayClass();
             player.VideoPlayProgressEvent += OnPlayProgress;
             player.PlayerCloseEvent += OnPlayerClosed;

@@ -9,7 +9,10 @@ namespace Zenvitor.Net.Upload
         public UploadCompletedEventArgs(Exception error, string videoUrl)
         {
             Error = error;
-            VideoUrl = PlayUrl = ShareUrl = videoUrl;
+            VideoUrl = ShareUrl = videoUrl;
+            // The service's play address carries the uploader's query, which the program reads
+            // to build the upload manager's address; nobody is signed in here, so it is empty.
+            PlayUrl = videoUrl == null ? null : videoUrl + "?uid=";
         }
 
         /// <summary>Why the upload failed, or null when it succeeded.</summary>

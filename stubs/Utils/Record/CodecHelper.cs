@@ -14,13 +14,13 @@ namespace Zenvitor.Utils.Record
 
         static readonly object sync = new object();
 
-        /// <summary>The preferred encoder of a format (any case), or null if none was set.</summary>
+        /// <summary>The preferred encoder of a format (any case), or "" if none was set (the options page compares it).</summary>
         public static string GetPreferredCodec(string format)
         {
             string codec;
             lock (sync)
             {
-                return Load().TryGetValue(format.ToUpperInvariant(), out codec) ? codec : null;
+                return Load().TryGetValue(format.ToUpperInvariant(), out codec) ? codec : "";
             }
         }
 
