@@ -207,8 +207,8 @@ namespace Zenvitor.Tests
                 ProgramHost.Assert(() => ProgramHost.Open<CountdownForm>() != null);
                 CountdownForm countdown = ProgramHost.Open<CountdownForm>();
                 ProgramHost.Ui(() => Call(countdown, "OnKeyDown", new KeyEventArgs(Keys.Escape)));
-                ProgramHost.Assert(() => ProgramHost.Open<CountdownForm>() == null);
-                Assert.False(RecordHelper.IsRecording);
+                ProgramHost.Assert(() => ProgramHost.Open<CountdownForm>() == null && !RecordHelper.IsRecording);
+                Assert.Equal(enumRecStatus.Stopped, Rec.Status);
             });
             Assert.Equal(1, files.Count);
         }

@@ -114,8 +114,10 @@ namespace Zenvitor.OnlineRecorder.WXFFMPEG
 
             if (window != box)
             {
-                // SDL hears of no resize of the box under X11: the player is told each new size.
+                // SDL hears of no resize of the box under X11: the player is told each new size,
+                // and draws again after the box has painted over the picture (a paused one too).
                 box.SizeChanged += (s, e) => Refresh();
+                box.Paint += (s, e) => Refresh();
             }
             window = box;
             player = new VideoPlayClass();

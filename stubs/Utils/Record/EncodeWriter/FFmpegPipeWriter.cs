@@ -47,6 +47,9 @@ namespace Zenvitor.Utils.Record.EncodeWriter
             {
                 args.Add("-pix_fmt");
                 args.Add("yuv420p");
+                // A key frame every second, so that the player can seek in the recording.
+                args.Add("-g");
+                args.Add(frameRate.ToString(CultureInfo.InvariantCulture));
             }
             args.Add(outputFile);
 
