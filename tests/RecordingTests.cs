@@ -214,6 +214,34 @@ namespace Zenvitor.Tests
         }
 
         [Fact]
+        public void TheBoundaryIsShownAroundARecordedRegionOnlyWhenTheOptionsAskForIt()
+        {
+            bool boundary = AppConfig.RecShowBoundary;
+            try
+            {
+                foreach (bool show in new[] { true, false })
+                {
+                    WithRecordings(() =>
+                    {
+                        AppConfig.RecShowBoundary = show;
+                        ProgramHost.Ui(() => Toolbar.SelectRegion(Region320));
+                        Click(Toolbar, "btnRecord");
+                        Until(enumRecStatus.Playing);
+                        var frame = ProgramHost.Open<RecBoundaryForm>();
+                        Assert.Equal(show, frame != null);
+                        if (show) Assert.Equal(Rectangle.Inflate(Region320, 3, 3), ProgramHost.Ui(() => frame.Bounds));
+                        RecordHelper.StopRecording();
+                        ProgramHost.Assert(() => ProgramHost.Open<RecBoundaryForm>() == null);
+                    });
+                }
+            }
+            finally
+            {
+                AppConfig.RecShowBoundary = boundary;
+            }
+        }
+
+        [Fact]
         public void TheRecordingToolbarPausesResumesAndStopsAndThePlayerOpensOnTheFileInTheSettingsFolder()
         {
             RecProcessingForm processing = Field<RecProcessingForm>(ProgramHost.Start(), "recProcessingForm");

@@ -14,6 +14,7 @@ namespace Zenvitor.OnlineRecorder
     {
         private readonly bool fullscreen;
         private RecordControlFormNew toolbar;
+        private RecBoundaryForm boundary;
 
         public ScreenRecord(bool fullscreen)
         {
@@ -59,6 +60,11 @@ namespace Zenvitor.OnlineRecorder
             if (HasToolbar && !RunInBackground)
             {
                 toolbar.Show();
+            }
+            if (AppConfig.RecShowBoundary && !fullscreen)
+            {
+                boundary = new RecBoundaryForm(RecOptions.RecordRect);
+                boundary.Show();
             }
             return true;
         }
@@ -130,6 +136,9 @@ namespace Zenvitor.OnlineRecorder
 
         private void CloseToolbar()
         {
+            boundary?.DoClose();
+            boundary = null;
+
             var bar = toolbar;
             toolbar = null;
             if (bar != null && !bar.IsDisposed)

@@ -12,7 +12,7 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// DownColor by state and showing Text in white. A cancel button (IsCancel) is white with an
     /// edge and text in the state colour. UsingForeColor draws the text in ForeColor instead.
     /// </summary>
-    public class CustomButton : Button
+    public class CustomButton : StateButton
     {
         private static readonly int CORNER_RADIUS = DpiHelper.GetScaledValue(4, ScaleXY.X);
 
@@ -23,17 +23,6 @@ namespace Zenvitor.OnlineRecorder.Controls
         private bool usingForeColor;
         private string toolTipText = "";
         private ToolTip toolTip;
-        private bool mouseHover;
-        private bool mouseDown;
-
-        public CustomButton()
-        {
-            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
-                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            FlatStyle = FlatStyle.Flat;
-            FlatAppearance.BorderSize = 0;
-            Cursor = Cursors.Hand;
-        }
 
         public Color NormalColor
         {
@@ -116,38 +105,6 @@ namespace Zenvitor.OnlineRecorder.Controls
 
             TextRenderer.DrawText(g, Text, Font, ClientRectangle, textColor,
                 TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis);
-        }
-
-        protected override void OnMouseEnter(EventArgs e)
-        {
-            base.OnMouseEnter(e);
-            mouseHover = true;
-            Invalidate();
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            mouseHover = false;
-            mouseDown = false;
-            Invalidate();
-        }
-
-        protected override void OnMouseDown(MouseEventArgs e)
-        {
-            base.OnMouseDown(e);
-            if (e.Button == MouseButtons.Left)
-            {
-                mouseDown = true;
-                Invalidate();
-            }
-        }
-
-        protected override void OnMouseUp(MouseEventArgs e)
-        {
-            base.OnMouseUp(e);
-            mouseDown = false;
-            Invalidate();
         }
 
         protected override void Dispose(bool disposing)

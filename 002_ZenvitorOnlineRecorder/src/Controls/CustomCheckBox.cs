@@ -10,25 +10,19 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// Check box drawn with images: a box image then CustomText. A click toggles IsChecked. Without
     /// images of its own it uses the theme's check box images.
     /// </summary>
-    public class CustomCheckBox : Control
+    public class CustomCheckBox : ImageStateControl
     {
         private static readonly int GAP = DpiHelper.GetScaledValue(6, ScaleXY.X);
 
         private Image checkImage;
         private Image unCheckedImage;
         private Image unCheckedHoverImage;
-        private Size imageSize = Size.Empty;
         private string customText = "";
-        private string tooltipText = "";
-        private ToolTip toolTip;
         private bool isChecked;
-        private bool mouseHover;
 
         public CustomCheckBox()
         {
-            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
-                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            Cursor = Cursors.Hand;
+            SetStyle(ControlStyles.Selectable, true); // selectable, unlike the base
         }
 
         [DefaultValue(null)]
@@ -52,35 +46,11 @@ namespace Zenvitor.OnlineRecorder.Controls
             set { unCheckedHoverImage = value; Invalidate(); }
         }
 
-        /// <summary>
-        /// Size the box image is drawn at; an empty size uses the image's own size.
-        /// </summary>
-        public Size ImageSize
-        {
-            get { return imageSize; }
-            set { imageSize = value; Invalidate(); }
-        }
-
         [DefaultValue("")]
         public string CustomText
         {
             get { return customText; }
             set { customText = value ?? ""; Invalidate(); }
-        }
-
-        [DefaultValue("")]
-        public string TooltipText
-        {
-            get { return tooltipText; }
-            set
-            {
-                tooltipText = value ?? "";
-                if (toolTip == null && tooltipText.Length > 0)
-                {
-                    toolTip = new ToolTip();
-                }
-                toolTip?.SetToolTip(this, tooltipText);
-            }
         }
 
         [DefaultValue(false)]
@@ -132,30 +102,6 @@ namespace Zenvitor.OnlineRecorder.Controls
             Rectangle textRect = new Rectangle(box.Right + GAP, 0, Math.Max(0, Width - box.Right - GAP), Height);
             TextRenderer.DrawText(e.Graphics, customText, Font, textRect, color,
                 TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis);
-        }
-
-        protected override void OnMouseEnter(EventArgs e)
-        {
-            base.OnMouseEnter(e);
-            mouseHover = true;
-            Invalidate();
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            mouseHover = false;
-            Invalidate();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && toolTip != null)
-            {
-                toolTip.Dispose();
-                toolTip = null;
-            }
-            base.Dispose(disposing);
         }
     }
 }

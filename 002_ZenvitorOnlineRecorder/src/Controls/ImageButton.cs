@@ -10,59 +10,13 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// Button drawn only with images: one for the normal, hover and pressed states, and one for
     /// the checked state. Clicking does not change Checked; the owner sets it.
     /// </summary>
-    public class ImageButton : Control
+    public class ImageButton : ImageStateControl
     {
-        private Image normalImage;
-        private Image hoverImage;
-        private Image downImage;
         private Image checkedImage;
-        private Size imageSize = Size.Empty;
         private bool checkable;
         private bool isChecked;
-        private bool mouseHover;
-        private bool mouseDown;
         private bool circledRegion;
         private bool cycled;
-        private string tooltipText = "";
-        private ToolTip toolTip;
-
-        public ImageButton()
-        {
-            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
-                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            SetStyle(ControlStyles.Selectable, false);
-            Cursor = Cursors.Hand;
-        }
-
-        [DefaultValue(null)]
-        public Image NormalImage
-        {
-            get { return normalImage; }
-            set { normalImage = value; Invalidate(); }
-        }
-
-        [DefaultValue(null)]
-        public Image HoverImage
-        {
-            get { return hoverImage; }
-            set { hoverImage = value; Invalidate(); }
-        }
-
-        [DefaultValue(null)]
-        public Image DownImage
-        {
-            get { return downImage; }
-            set { downImage = value; Invalidate(); }
-        }
-
-        /// <summary>
-        /// Size the images are drawn at, centred; an empty size draws them at their own size.
-        /// </summary>
-        public Size ImageSize
-        {
-            get { return imageSize; }
-            set { imageSize = value; Invalidate(); }
-        }
 
         /// <summary>
         /// Whether the checked state is shown.
@@ -91,17 +45,6 @@ namespace Zenvitor.OnlineRecorder.Controls
 
         public event EventHandler CheckedChanged;
 
-        [DefaultValue("")]
-        public string TooltipText
-        {
-            get { return tooltipText; }
-            set
-            {
-                tooltipText = value ?? "";
-                UpdateToolTip();
-            }
-        }
-
         /// <summary>
         /// True draws the image cut to a circle (a user's picture).
         /// </summary>
@@ -124,11 +67,8 @@ namespace Zenvitor.OnlineRecorder.Controls
         /// </summary>
         public void SetImages(Image normal, Image hover = null, Image down = null, Image checkedImg = null)
         {
-            normalImage = normal;
-            hoverImage = hover;
-            downImage = down;
             checkedImage = checkedImg;
-            Invalidate();
+            base.SetImages(normal, hover, down);
         }
 
         /// <summary>
@@ -200,52 +140,15 @@ namespace Zenvitor.OnlineRecorder.Controls
 
         private Image GetCurrentImage()
         {
-            Image img = null;
             if (mouseDown && Enabled)
             {
-                img = downImage;
+                return StateImage(true, false);
             }
-            else if (checkable && isChecked)
+            if (checkable && isChecked)
             {
-                img = checkedImage ?? downImage;
+                return checkedImage ?? StateImage(true, false);
             }
-            else if (mouseHover && Enabled)
-            {
-                img = hoverImage;
-            }
-            return img ?? normalImage;
-        }
-
-        protected override void OnMouseEnter(EventArgs e)
-        {
-            base.OnMouseEnter(e);
-            mouseHover = true;
-            Invalidate();
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            mouseHover = false;
-            mouseDown = false;
-            Invalidate();
-        }
-
-        protected override void OnMouseDown(MouseEventArgs e)
-        {
-            base.OnMouseDown(e);
-            if (e.Button == MouseButtons.Left)
-            {
-                mouseDown = true;
-                Invalidate();
-            }
-        }
-
-        protected override void OnMouseUp(MouseEventArgs e)
-        {
-            base.OnMouseUp(e);
-            mouseDown = false;
-            Invalidate();
+            return StateImage(false, mouseHover && Enabled);
         }
 
         protected override void OnEnabledChanged(EventArgs e)
@@ -275,29 +178,6 @@ namespace Zenvitor.OnlineRecorder.Controls
             {
                 Region = null;
             }
-        }
-
-        private void UpdateToolTip()
-        {
-            if (toolTip == null)
-            {
-                if (string.IsNullOrEmpty(tooltipText))
-                {
-                    return;
-                }
-                toolTip = new ToolTip();
-            }
-            toolTip.SetToolTip(this, tooltipText);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && toolTip != null)
-            {
-                toolTip.Dispose();
-                toolTip = null;
-            }
-            base.Dispose(disposing);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// Clickable label: an image followed by CustomText. On hover the hover image is shown and the
     /// text takes HoverColor (unless NoHover); a checked label keeps the hover look.
     /// </summary>
-    public class ImageLabel : Control
+    public class ImageLabel : ImageStateControl
     {
         /// <summary>
         /// Where the image and text sit across the label.
@@ -23,61 +23,17 @@ namespace Zenvitor.OnlineRecorder.Controls
 
         private static readonly int GAP = DpiHelper.GetScaledValue(6, ScaleXY.X);
 
-        private Image normalImage;
-        private Image hoverImage;
-        private Image downImage;
-        private Size imageSize = Size.Empty;
         private string customText = "";
         private HorizonAlign imageTextAlignment = HorizonAlign.Left;
         private Color hoverColor = Color.FromArgb(11, 144, 211);
         private bool noHover;
         private bool isChecked;
-        private bool mouseHover;
-        private bool mouseDown;
 
         private readonly StringFormat textFormat = new StringFormat(StringFormatFlags.NoWrap)
         {
             LineAlignment = StringAlignment.Center,
             Trimming = StringTrimming.EllipsisCharacter
         };
-
-        public ImageLabel()
-        {
-            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
-                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            SetStyle(ControlStyles.Selectable, false);
-            Cursor = Cursors.Hand;
-        }
-
-        [DefaultValue(null)]
-        public Image NormalImage
-        {
-            get { return normalImage; }
-            set { normalImage = value; Invalidate(); }
-        }
-
-        [DefaultValue(null)]
-        public Image HoverImage
-        {
-            get { return hoverImage; }
-            set { hoverImage = value; Invalidate(); }
-        }
-
-        [DefaultValue(null)]
-        public Image DownImage
-        {
-            get { return downImage; }
-            set { downImage = value; Invalidate(); }
-        }
-
-        /// <summary>
-        /// Size the image is drawn at; an empty size uses the image's own size.
-        /// </summary>
-        public Size ImageSize
-        {
-            get { return imageSize; }
-            set { imageSize = value; Invalidate(); }
-        }
 
         [DefaultValue("")]
         public string CustomText
@@ -140,17 +96,6 @@ namespace Zenvitor.OnlineRecorder.Controls
         }
 
         /// <summary>
-        /// Sets the state images; a missing hover or pressed image falls back to the normal one.
-        /// </summary>
-        public void SetImages(Image normal, Image hover = null, Image down = null)
-        {
-            normalImage = normal;
-            hoverImage = hover;
-            downImage = down;
-            Invalidate();
-        }
-
-        /// <summary>
         /// Makes the label exactly as wide as its image, the gap and its text.
         /// </summary>
         public void UpdateWidth()
@@ -164,7 +109,7 @@ namespace Zenvitor.OnlineRecorder.Controls
             {
                 return imageSize;
             }
-            return normalImage != null ? normalImage.Size : Size.Empty;
+            return NormalImage != null ? NormalImage.Size : Size.Empty;
         }
 
         private Size MeasureText()
@@ -193,7 +138,7 @@ namespace Zenvitor.OnlineRecorder.Controls
             base.OnPaint(e);
 
             bool hot = isChecked || (mouseHover && !noHover && Enabled);
-            Image img = (mouseDown && Enabled ? downImage : null) ?? (hot ? hoverImage : null) ?? normalImage;
+            Image img = StateImage(mouseDown && Enabled, hot);
 
             Rectangle textRect = GetLayout(out Rectangle imageRect);
             if (img != null && imageRect.Width > 0)
@@ -207,38 +152,6 @@ namespace Zenvitor.OnlineRecorder.Controls
             {
                 e.Graphics.DrawString(customText, Font, brush, textRect, textFormat);
             }
-        }
-
-        protected override void OnMouseEnter(EventArgs e)
-        {
-            base.OnMouseEnter(e);
-            mouseHover = true;
-            Invalidate();
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            mouseHover = false;
-            mouseDown = false;
-            Invalidate();
-        }
-
-        protected override void OnMouseDown(MouseEventArgs e)
-        {
-            base.OnMouseDown(e);
-            if (e.Button == MouseButtons.Left)
-            {
-                mouseDown = true;
-                Invalidate();
-            }
-        }
-
-        protected override void OnMouseUp(MouseEventArgs e)
-        {
-            base.OnMouseUp(e);
-            mouseDown = false;
-            Invalidate();
         }
 
         protected override void OnFontChanged(EventArgs e)

@@ -12,7 +12,7 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// button with a grey edge, or a filled blue or red one. With AutoWidth the width follows the
     /// text, never below MinWidth.
     /// </summary>
-    public class RoundButton : Button
+    public class RoundButton : StateButton
     {
         public enum ColorStyles
         {
@@ -27,17 +27,6 @@ namespace Zenvitor.OnlineRecorder.Controls
         private string customText = "";
         private bool autoWidth = true;
         private int minWidth;
-        private bool mouseHover;
-        private bool mouseDown;
-
-        public RoundButton()
-        {
-            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
-                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            FlatStyle = FlatStyle.Flat;
-            FlatAppearance.BorderSize = 0;
-            Cursor = Cursors.Hand;
-        }
 
         [DefaultValue(ColorStyles.Normal)]
         public ColorStyles ColorStyle
@@ -142,38 +131,6 @@ namespace Zenvitor.OnlineRecorder.Controls
             Color textColor = Enabled ? GetTextColor() : SystemColors.GrayText;
             TextRenderer.DrawText(g, customText, Font, ClientRectangle, textColor,
                 TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis);
-        }
-
-        protected override void OnMouseEnter(EventArgs e)
-        {
-            base.OnMouseEnter(e);
-            mouseHover = true;
-            Invalidate();
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            mouseHover = false;
-            mouseDown = false;
-            Invalidate();
-        }
-
-        protected override void OnMouseDown(MouseEventArgs e)
-        {
-            base.OnMouseDown(e);
-            if (e.Button == MouseButtons.Left)
-            {
-                mouseDown = true;
-                Invalidate();
-            }
-        }
-
-        protected override void OnMouseUp(MouseEventArgs e)
-        {
-            base.OnMouseUp(e);
-            mouseDown = false;
-            Invalidate();
         }
 
         protected override void OnFontChanged(EventArgs e)

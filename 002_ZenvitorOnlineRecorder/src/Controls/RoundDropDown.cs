@@ -10,19 +10,16 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// ListBox below the box; picking an entry puts it in the text. ReadOnly stops typing but
     /// still allows picking.
     /// </summary>
-    public class RoundDropDown : RoundBorderControl
+    public class RoundDropDown : RoundTextBoxBase
     {
         private static readonly int ARROW_WIDTH = DpiHelper.GetScaledValue(20, ScaleXY.X);
 
-        private readonly TextBox textBox = new TextBox();
         private readonly ListBox listBox = new ListBox();
         private readonly ToolStripDropDown dropDown = new ToolStripDropDown();
         private bool arrowHover;
 
         public RoundDropDown()
         {
-            textBox.BorderStyle = BorderStyle.None;
-            textBox.BackColor = Color.White;
             textBox.TextChanged += (s, e) =>
             {
                 // As in a combo box, typed text that is not the picked entry clears the pick.
@@ -56,11 +53,6 @@ namespace Zenvitor.OnlineRecorder.Controls
             Cursor = Cursors.Hand;
         }
 
-        protected override Control InnerControl
-        {
-            get { return textBox; }
-        }
-
         protected override int RightReserve
         {
             get { return ARROW_WIDTH; }
@@ -74,24 +66,6 @@ namespace Zenvitor.OnlineRecorder.Controls
         public ListBox ListBox
         {
             get { return listBox; }
-        }
-
-        [Browsable(true), EditorBrowsable(EditorBrowsableState.Always), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        public override string Text
-        {
-            get { return textBox.Text; }
-            set { textBox.Text = value; }
-        }
-
-        [DefaultValue(false)]
-        public bool ReadOnly
-        {
-            get { return textBox.ReadOnly; }
-            set
-            {
-                textBox.ReadOnly = value;
-                textBox.BackColor = Color.White;
-            }
         }
 
         private Rectangle ArrowRectangle

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Zenvitor.OnlineRecorder.Controls
@@ -9,45 +8,19 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// Text box in a rounded edge. Text is the text typed. A box taller than one line wraps its
     /// text over several lines. With AutoToolTip the whole text shows as a tooltip.
     /// </summary>
-    public class RoundTextBox : RoundBorderControl
+    public class RoundTextBox : RoundTextBoxBase
     {
-        private readonly TextBox textBox = new TextBox();
         private readonly ToolTip toolTip = new ToolTip();
         private bool autoToolTip;
 
         public RoundTextBox()
         {
-            textBox.BorderStyle = BorderStyle.None;
-            textBox.BackColor = Color.White;
             textBox.TextChanged += (s, e) =>
             {
                 UpdateToolTip();
                 OnTextChanged(EventArgs.Empty);
             };
             AttachInner();
-        }
-
-        protected override Control InnerControl
-        {
-            get { return textBox; }
-        }
-
-        [Browsable(true), EditorBrowsable(EditorBrowsableState.Always), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        public override string Text
-        {
-            get { return textBox.Text; }
-            set { textBox.Text = value; }
-        }
-
-        [DefaultValue(false)]
-        public bool ReadOnly
-        {
-            get { return textBox.ReadOnly; }
-            set
-            {
-                textBox.ReadOnly = value;
-                textBox.BackColor = Color.White;
-            }
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// IsSelected marks the chosen one of a group; IsInvalid strikes the image through (a source
     /// that is off).
     /// </summary>
-    public class SplitButton : Control
+    public class SplitButton : ImageStateControl
     {
         private static readonly int ARROW_SIZE = DpiHelper.GetScaledValue(8, ScaleXY.X);
         private static readonly int ARROW_AREA = DpiHelper.GetScaledValue(24, ScaleXY.X);
@@ -20,56 +20,16 @@ namespace Zenvitor.OnlineRecorder.Controls
         private static readonly Color hoverBackColor = Color.FromArgb(242, 242, 242);
         private static readonly Color accentColor = Color.FromArgb(11, 144, 211);
 
-        private Image normalImage;
-        private Image hoverImage;
-        private Image downImage;
-        private Size imageSize = Size.Empty;
         private string titleText = "";
-        private string tooltipText = "";
-        private ToolTip toolTip;
         private bool showDropdown;
         private bool isSelected;
         private bool isInvalid;
         private bool cycled;
-        private bool mouseHover;
-        private bool mouseDown;
         private bool pressedOnArrow;
 
         public SplitButton()
         {
-            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
-                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            SetStyle(ControlStyles.Selectable, false);
-        }
-
-        [DefaultValue(null)]
-        public Image NormalImage
-        {
-            get { return normalImage; }
-            set { normalImage = value; Invalidate(); }
-        }
-
-        [DefaultValue(null)]
-        public Image HoverImage
-        {
-            get { return hoverImage; }
-            set { hoverImage = value; Invalidate(); }
-        }
-
-        [DefaultValue(null)]
-        public Image DownImage
-        {
-            get { return downImage; }
-            set { downImage = value; Invalidate(); }
-        }
-
-        /// <summary>
-        /// Size the image is drawn at; an empty size uses the image's own size.
-        /// </summary>
-        public Size ImageSize
-        {
-            get { return imageSize; }
-            set { imageSize = value; Invalidate(); }
+            ResetCursor(); // the default cursor, not the base's hand
         }
 
         [DefaultValue("")]
@@ -77,21 +37,6 @@ namespace Zenvitor.OnlineRecorder.Controls
         {
             get { return titleText; }
             set { titleText = value ?? ""; Invalidate(); }
-        }
-
-        [DefaultValue("")]
-        public string TooltipText
-        {
-            get { return tooltipText; }
-            set
-            {
-                tooltipText = value ?? "";
-                if (toolTip == null && tooltipText.Length > 0)
-                {
-                    toolTip = new ToolTip();
-                }
-                toolTip?.SetToolTip(this, tooltipText);
-            }
         }
 
         [DefaultValue(false)]
@@ -138,27 +83,13 @@ namespace Zenvitor.OnlineRecorder.Controls
         }
 
         /// <summary>
-        /// Sets the state images; a missing hover or pressed image falls back to the normal one.
-        /// </summary>
-        public void SetImages(Image normal, Image hover, Image down)
-        {
-            normalImage = normal;
-            hoverImage = hover;
-            downImage = down;
-            Invalidate();
-        }
-
-        /// <summary>
         /// Sets the state images from the named vector images at width by height (96 DPI pixels).
         /// </summary>
         public void SetSvgImage(int width, int height, string normal, string hover, string down)
         {
             Size size = DpiHelper.GetScaledSize(width, height);
             imageSize = size;
-            normalImage = SvgHelper.GetImage(normal, size);
-            hoverImage = SvgHelper.GetImage(hover, size);
-            downImage = SvgHelper.GetImage(down, size);
-            Invalidate();
+            SetImages(SvgHelper.GetImage(normal, size), SvgHelper.GetImage(hover, size), SvgHelper.GetImage(down, size));
         }
 
         private int TitleTop
@@ -185,7 +116,7 @@ namespace Zenvitor.OnlineRecorder.Controls
                 }
             }
 
-            Image img = (mouseDown && !pressedOnArrow ? downImage : null) ?? (mouseHover ? hoverImage : null) ?? normalImage;
+            Image img = StateImage(mouseDown && !pressedOnArrow, mouseHover);
             Size size = !imageSize.IsEmpty ? imageSize : img != null ? img.Size : Size.Empty;
             Rectangle imgRect = new Rectangle((Width - size.Width) / 2, Math.Max(0, (TitleTop - size.Height) / 2), size.Width, size.Height);
             if (img != null && size.Width > 0)
@@ -244,37 +175,13 @@ namespace Zenvitor.OnlineRecorder.Controls
             }
         }
 
-        protected override void OnMouseEnter(EventArgs e)
-        {
-            base.OnMouseEnter(e);
-            mouseHover = true;
-            Invalidate();
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            mouseHover = false;
-            mouseDown = false;
-            Invalidate();
-        }
-
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
             if (e.Button == MouseButtons.Left)
             {
-                mouseDown = true;
                 pressedOnArrow = showDropdown && DropdownMenu != null && ArrowRectangle.Contains(e.Location);
-                Invalidate();
             }
-        }
-
-        protected override void OnMouseUp(MouseEventArgs e)
-        {
-            base.OnMouseUp(e);
-            mouseDown = false;
-            Invalidate();
         }
 
         /// <summary>
@@ -289,16 +196,6 @@ namespace Zenvitor.OnlineRecorder.Controls
                 return;
             }
             base.OnClick(e);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && toolTip != null)
-            {
-                toolTip.Dispose();
-                toolTip = null;
-            }
-            base.Dispose(disposing);
         }
     }
 }

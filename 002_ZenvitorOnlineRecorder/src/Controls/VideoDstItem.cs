@@ -11,27 +11,15 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// line ("Upload to") above the destination's name. Selected, or under the pointer, the item
     /// is filled with SelectedBackColor and shows the hover icon.
     /// </summary>
-    public class VideoDstItem : Control
+    public class VideoDstItem : ImageStateControl
     {
         private static readonly int LEFT = DpiHelper.GetScaledValue(20, ScaleXY.X);
         private static readonly int GAP = DpiHelper.GetScaledValue(12, ScaleXY.X);
 
-        private Image normalImage;
-        private Image hoverImage;
-        private Size imageSize = Size.Empty;
         private string descText = "";
         private string destionText = "";
         private bool selected;
         private Color selectedBackColor = Color.Gray;
-        private bool mouseHover;
-
-        public VideoDstItem()
-        {
-            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
-                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            SetStyle(ControlStyles.Selectable, false);
-            Cursor = Cursors.Hand;
-        }
 
         [DefaultValue("")]
         public string DescText
@@ -47,12 +35,6 @@ namespace Zenvitor.OnlineRecorder.Controls
             set { destionText = value ?? ""; Invalidate(); }
         }
 
-        public Size ImageSize
-        {
-            get { return imageSize; }
-            set { imageSize = value; Invalidate(); }
-        }
-
         [DefaultValue(false)]
         public bool Selected
         {
@@ -64,16 +46,6 @@ namespace Zenvitor.OnlineRecorder.Controls
         {
             get { return selectedBackColor; }
             set { selectedBackColor = value; Invalidate(); }
-        }
-
-        /// <summary>
-        /// Sets the icon and its hover look (a missing hover icon falls back to the normal one).
-        /// </summary>
-        public void SetImages(Image normal, Image hover)
-        {
-            normalImage = normal;
-            hoverImage = hover;
-            Invalidate();
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -89,7 +61,7 @@ namespace Zenvitor.OnlineRecorder.Controls
                 }
             }
 
-            Image img = (hot ? hoverImage : null) ?? normalImage;
+            Image img = StateImage(false, hot);
             Size size = !imageSize.IsEmpty ? imageSize : img != null ? img.Size : Size.Empty;
             Rectangle imgRect = new Rectangle(LEFT, (Height - size.Height) / 2, size.Width, size.Height);
             if (img != null && size.Width > 0)
@@ -116,20 +88,6 @@ namespace Zenvitor.OnlineRecorder.Controls
                 TextRenderer.DrawText(g, destionText, bold, lower, ForeColor,
                     TextFormatFlags.Left | TextFormatFlags.Top | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis);
             }
-        }
-
-        protected override void OnMouseEnter(EventArgs e)
-        {
-            base.OnMouseEnter(e);
-            mouseHover = true;
-            Invalidate();
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            mouseHover = false;
-            Invalidate();
         }
     }
 }
