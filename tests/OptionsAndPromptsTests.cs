@@ -8,6 +8,7 @@ using Xunit;
 using Zenvitor.OnlineRecorder;
 using Zenvitor.OnlineRecorder.Controls;
 using Zenvitor.Utils.Record;
+using static Zenvitor.Tests.UiDriver;
 
 namespace Zenvitor.Tests
 {
@@ -17,26 +18,6 @@ namespace Zenvitor.Tests
     /// </summary>
     public class OptionsAndPromptsTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
-        static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(o.GetType().Name, name);
-        }
-
-        /// <summary>Clicks a control of a form (its Click event) on the UI thread; later, when the click opens a modal window.</summary>
-        static void Click(object form, string control, bool later = false)
-        {
-            Action click = () => typeof(Control).GetMethod("OnClick", Any).Invoke(Field<Control>(form, control), new object[] { EventArgs.Empty });
-            if (later) AppMainForm.Instance.BeginInvoke(click);
-            else ProgramHost.Ui(click);
-        }
-
         static T WaitOpen<T>(Func<T, bool> match = null) where T : Form
         {
             ProgramHost.Assert(() => ProgramHost.Open(match) != null && ProgramHost.Ui(() => ProgramHost.Open(match).Visible));

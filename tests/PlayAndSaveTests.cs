@@ -11,6 +11,7 @@ using Xunit;
 using Zenvitor.OnlineRecorder;
 using Zenvitor.OnlineRecorder.Controls;
 using Zenvitor.OnlineRecorder.WXFFMPEG;
+using static Zenvitor.Tests.UiDriver;
 
 namespace Zenvitor.Tests
 {
@@ -20,8 +21,6 @@ namespace Zenvitor.Tests
     /// </summary>
     public class PlayAndSaveTests : IDisposable
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
         readonly string outDir = Path.Combine(Media.Dir, "saved-" + Guid.NewGuid().ToString("N"));
         readonly string openedLog = Path.Combine(Media.Dir, "opened-" + Guid.NewGuid().ToString("N") + ".txt");
         readonly string path;
@@ -86,6 +85,8 @@ namespace Zenvitor.Tests
 
             Click(player, "btnPlay");
             Assert.Equal(VideoPlayer.PlayState.Paused, video.CurPlayState);
+            // The pause reaches the player's event thread a moment later.
+            Thread.Sleep(300);
             long held = Field<long>(video, "curTime");
             Thread.Sleep(500);
             Assert.Equal(held, Field<long>(video, "curTime"));
@@ -407,39 +408,5 @@ namespace Zenvitor.Tests
                 throw new Xunit.Sdk.XunitException("No " + what + ": " + video.CurPlayState + " at " + Field<long>(video, "curTime") + " ms.");
         }
 
-        static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-                if (f != null)
-                    return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(o.GetType().Name, name);
-        }
-
-        static object Call(object o, string method, params object[] args)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                MethodInfo m = t.GetMethods(Any | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-                if (m != null)
-                    return m.Invoke(o, args);
-            }
-            throw new MissingMethodException(o.GetType().Name, method);
-        }
-
-        /// <summary>Clicks a control of a form as the mouse would (its Click event).</summary>
-        static void Click(object form, string control)
-        {
-            Control c = Field<Control>(form, control);
-            ProgramHost.Ui(() => Call(c, "OnClick", EventArgs.Empty));
-        }
-
-        static void BeginClick(object form, string control)
-        {
-            Control c = Field<Control>(form, control);
-            ProgramHost.Start().BeginInvoke((Action)(() => Call(c, "OnClick", EventArgs.Empty)));
-        }
     }
 }

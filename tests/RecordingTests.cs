@@ -15,6 +15,7 @@ using Zenvitor.OnlineRecorder.Edit;
 using Zenvitor.Utils.Record;
 using Zenvitor.Utils.ScreenshotLight;
 using Zenvitor.WinAPI;
+using static Zenvitor.Tests.UiDriver;
 
 namespace Zenvitor.Tests
 {
@@ -25,29 +26,7 @@ namespace Zenvitor.Tests
     /// </summary>
     public class RecordingTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
         static readonly Rectangle Region320 = new Rectangle(100, 100, 320, 240);
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Any).GetValue(o);
-        }
-
-        static object Call(object o, string method, params object[] args)
-        {
-            return (o as Type ?? o.GetType()).GetMethod(method, Any).Invoke(o is Type ? null : o, args);
-        }
-
-        /// <summary>Clicks a control as the mouse would (its Click event), on the UI thread.</summary>
-        static void Click(Control control)
-        {
-            ProgramHost.Ui(() => Call(control, "OnClick", EventArgs.Empty));
-        }
-
-        static void Click(object form, string control)
-        {
-            Click(Field<Control>(form, control));
-        }
 
         /// <summary>A press, a move and a release of the left button on a control (client coordinates).</summary>
         static void Drag(Control control, Point from, Point to)

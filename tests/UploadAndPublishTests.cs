@@ -11,6 +11,7 @@ using Zenvitor.OnlineRecorder;
 using Zenvitor.OnlineRecorder.Controls;
 using Zenvitor.OnlineRecorder.Forms;
 using Zenvitor.OnlineRecorder.WXFFMPEG;
+using static Zenvitor.Tests.UiDriver;
 
 namespace Zenvitor.Tests
 {
@@ -22,8 +23,6 @@ namespace Zenvitor.Tests
     /// </summary>
     public class UploadAndPublishTests : IDisposable
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
         static readonly string Dir = Path.Combine(Media.Dir, "upload");
         readonly string opened = Path.Combine(Dir, "opened.log");
         readonly string cloud = Path.Combine(Dir, "cloud");
@@ -303,40 +302,5 @@ namespace Zenvitor.Tests
             Process.Start("chmod", "+x \"" + file + "\"").WaitForExit();
         }
 
-        static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-                if (f != null)
-                    return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(o.GetType().Name, name);
-        }
-
-        static object Call(object o, string method, params object[] args)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                MethodInfo m = t.GetMethods(Any | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-                if (m != null)
-                    return m.Invoke(o, args);
-            }
-            throw new MissingMethodException(o.GetType().Name, method);
-        }
-
-        /// <summary>Clicks a control of a form as the mouse would (its Click event).</summary>
-        static void Click(object form, string control)
-        {
-            Control c = Field<Control>(form, control);
-            ProgramHost.Ui(() => Call(c, "OnClick", EventArgs.Empty));
-        }
-
-        /// <summary>Clicks without waiting, for a click that opens a modal dialog.</summary>
-        static void BeginClick(object form, string control)
-        {
-            Control c = Field<Control>(form, control);
-            ProgramHost.Start().BeginInvoke((Action)(() => Call(c, "OnClick", EventArgs.Empty)));
-        }
     }
 }

@@ -8,6 +8,7 @@ using Xunit;
 using Zenvitor.OnlineRecorder;
 using Zenvitor.OnlineRecorder.Controls;
 using Zenvitor.Utils.Record;
+using static Zenvitor.Tests.UiDriver;
 
 namespace Zenvitor.Tests
 {
@@ -17,19 +18,6 @@ namespace Zenvitor.Tests
     /// </summary>
     public class WebcamTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Any).GetValue(o);
-        }
-
-        /// <summary>Clicks a control of a form as the mouse would (its Click event), on the UI thread.</summary>
-        static void Click(object form, string control)
-        {
-            ProgramHost.Ui(() => typeof(Control).GetMethod("OnClick", Any).Invoke(Field<Control>(form, control), new object[] { EventArgs.Empty }));
-        }
-
         /// <summary>Whether the pixel is the stand-in camera's blue background (never black nor the ball's orange).</summary>
         static bool IsCameraBlue(Color c)
         {

@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Zenvitor.Tests
+{
+    /// <summary>
+    /// Reaches the program's private members and clicks its controls as the mouse would (their
+    /// Click event), on the program's UI thread.
+    /// </summary>
+    public static class UiDriver
+    {
+        public const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+        /// <summary>A field of the object's class or of one of its bases.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+                if (f != null)
+                    return (T)f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        /// <summary>Calls a method of the object (a static one when o is a Type) by its name and number of arguments.</summary>
+        public static object Call(object o, string method, params object[] args)
+        {
+            Type type = o as Type;
+            for (Type t = type ?? o.GetType(); t != null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethods(Any | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                if (m != null)
+                    return m.Invoke(type == null ? o : null, args);
+            }
+            throw new MissingMethodException((type ?? o.GetType()).Name, method);
+        }
+
+        public static void Click(Control control)
+        {
+            ProgramHost.Ui(() => Call(control, "OnClick", EventArgs.Empty));
+        }
+
+        /// <summary>Clicks a control of a form; later, without waiting, for a click that opens a modal window.</summary>
+        public static void Click(object form, string control, bool later = false)
+        {
+            Control c = Field<Control>(form, control);
+            if (later)
+                ProgramHost.Start().BeginInvoke((Action)(() => Call(c, "OnClick", EventArgs.Empty)));
+            else
+                Click(c);
+        }
+
+        public static void BeginClick(object form, string control)
+        {
+            Click(form, control, true);
+        }
+    }
+}
