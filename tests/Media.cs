@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 
@@ -13,7 +14,7 @@ namespace Zenvitor.Tests
     {
         public static readonly string Dir = Path.Combine(Path.GetTempPath(), "zenvitor-tests-" + Process.GetCurrentProcess().Id);
 
-        static string Run(string program, string args)
+        public static string Run(string program, string args)
         {
             var psi = new ProcessStartInfo(program, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             using (var p = Process.Start(psi))
@@ -51,6 +52,15 @@ namespace Zenvitor.Tests
             string[] v = Run("ffprobe", "-v error -select_streams v:0 -show_entries stream=width,height -of csv=p=0 \"" + path + "\"").Split(',');
             string d = Run("ffprobe", "-v error -show_entries format=duration -of csv=p=0 \"" + path + "\"");
             return (int.Parse(v[0]), int.Parse(v[1]), double.Parse(d, CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>The frame at the given second of a video, as a bitmap (extracted with ffmpeg).</summary>
+        public static Bitmap Frame(string video, double seconds)
+        {
+            string png = Path.Combine(Dir, "frame-" + Guid.NewGuid().ToString("N") + ".png");
+            Run("ffmpeg", "-v error -y -ss " + seconds.ToString(CultureInfo.InvariantCulture) + " -i \"" + video + "\" -frames:v 1 \"" + png + "\"");
+            using (var b = new Bitmap(png))
+                return new Bitmap(b);
         }
 
         public static string Streams(string path)

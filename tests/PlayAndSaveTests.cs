@@ -135,7 +135,7 @@ namespace Zenvitor.Tests
             Assert.Equal((320, 240), (width, height));
             Assert.InRange(seconds, 3.8, 4.3);
             Assert.InRange(VideoBitrate(file), 200000, 600000);
-            Assert.True(IsTestPattern(Frame(file, 0), 0.5));
+            Assert.True(IsTestPattern(Media.Frame(file, 0), 0.5));
 
             Click(saved, "lblPlayVideo");
             Click(saved, "lblBrowseFolder");
@@ -198,7 +198,7 @@ namespace Zenvitor.Tests
             string file = Path.Combine(outDir, "half.webm");
             Assert.Equal((320, 180), (Media.Probe(file).width, Media.Probe(file).height));
             Assert.Equal("video,audio", Media.Streams(file));
-            Assert.True(IsTestPattern(Frame(file, 1), 0.5));
+            Assert.True(IsTestPattern(Media.Frame(file, 1), 0.5));
         }
 
         /// <summary>
@@ -289,20 +289,6 @@ namespace Zenvitor.Tests
 
         // ---- helpers ----
 
-        /// <summary>Opens the player on a file as the main form does after a recording.</summary>
-        static VideoPlayForm OpenPlayer(string file)
-        {
-            ProgramHost.Ui(() =>
-            {
-                VideoPlayForm.Instance.VideoFile = file;
-                VideoPlayForm.Instance.MaximumSize = Screen.PrimaryScreen.WorkingArea.Size;
-                VideoPlayForm.Instance.ShowAtFront();
-            });
-            VideoPlayForm player = ProgramHost.Open<VideoPlayForm>();
-            ProgramHost.Assert(() => Field<VideoPlayer>(player, "videoPlayer").CurPlayState == VideoPlayer.PlayState.Playing);
-            return player;
-        }
-
         /// <summary>Clicks the player's save button, then a choice of its popup.</summary>
         static void ChooseInSaveSelect(VideoPlayForm player, string choice)
         {
@@ -333,35 +319,14 @@ namespace Zenvitor.Tests
             Directory.CreateDirectory(Media.Dir);
             string file = Path.Combine(Media.Dir, "ps-" + name);
             if (!File.Exists(file))
-                Run("ffmpeg", "-v error -y -f lavfi -i " + source + (sound ? " -f lavfi -i sine" : "") + " -t " + seconds +
+                Media.Run("ffmpeg", "-v error -y -f lavfi -i " + source + (sound ? " -f lavfi -i sine" : "") + " -t " + seconds +
                     " -g 25 -preset ultrafast -pix_fmt yuv420p \"" + file + "\"");
             return file;
         }
 
         static int VideoBitrate(string file)
         {
-            return int.Parse(Run("ffprobe", "-v error -select_streams v:0 -show_entries stream=bit_rate -of csv=p=0 \"" + file + "\""), CultureInfo.InvariantCulture);
-        }
-
-        static Bitmap Frame(string file, double seconds)
-        {
-            string png = Path.Combine(Media.Dir, "frame-" + Guid.NewGuid().ToString("N") + ".png");
-            Run("ffmpeg", "-v error -y -ss " + seconds.ToString(CultureInfo.InvariantCulture) + " -i \"" + file + "\" -frames:v 1 \"" + png + "\"");
-            using (var b = new Bitmap(png))
-                return new Bitmap(b);
-        }
-
-        static string Run(string program, string args)
-        {
-            var psi = new ProcessStartInfo(program, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (var p = Process.Start(psi))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-                return output.Trim();
-            }
+            return int.Parse(Media.Run("ffprobe", "-v error -select_streams v:0 -show_entries stream=bit_rate -of csv=p=0 \"" + file + "\""), CultureInfo.InvariantCulture);
         }
 
         /// <summary>What the screen shows in the player's picture box.</summary>

@@ -108,23 +108,6 @@ namespace Zenvitor.Tests
             ProgramHost.Assert(() => Rec.Status == status);
         }
 
-        /// <summary>The frame at the given second of a video, as a bitmap (extracted with ffmpeg).</summary>
-        static Bitmap Frame(string video, double second)
-        {
-            string png = Media.Out(Path.GetFileNameWithoutExtension(video) + ".png");
-            var psi = new System.Diagnostics.ProcessStartInfo("ffmpeg", "-v error -y -ss " +
-                second.ToString(System.Globalization.CultureInfo.InvariantCulture) + " -i \"" + video + "\" -frames:v 1 \"" + png + "\"")
-            { UseShellExecute = false };
-            using (var p = System.Diagnostics.Process.Start(psi))
-            {
-                p.WaitForExit();
-            }
-            using (var file = new Bitmap(png))
-            {
-                return new Bitmap(file);
-            }
-        }
-
         static bool IsRed(Color c)
         {
             return c.R > 170 && c.G < 90 && c.B < 90;
@@ -368,7 +351,7 @@ namespace Zenvitor.Tests
             Assert.Equal(1, files.Count);
             // The surface is closed with the recording toolbar.
             ProgramHost.Assert(() => surface.IsDisposed);
-            using (Bitmap frame = Frame(files[0], Media.Probe(files[0]).duration - 0.3))
+            using (Bitmap frame = Media.Frame(files[0], Media.Probe(files[0]).duration - 0.3))
             {
                 Assert.True(IsRed(frame.GetPixel(20, 120)), frame.GetPixel(20, 120).ToString());
                 Assert.True(IsRed(frame.GetPixel(160, 220)), frame.GetPixel(160, 220).ToString());

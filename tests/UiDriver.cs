@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Zenvitor.OnlineRecorder;
+using Zenvitor.OnlineRecorder.WXFFMPEG;
 
 namespace Zenvitor.Tests
 {
@@ -36,6 +38,20 @@ namespace Zenvitor.Tests
                     return m.Invoke(type == null ? o : null, args);
             }
             throw new MissingMethodException((type ?? o.GetType()).Name, method);
+        }
+
+        /// <summary>Opens the player on a file as the main form does after a recording, and waits until it plays.</summary>
+        public static VideoPlayForm OpenPlayer(string file)
+        {
+            ProgramHost.Ui(() =>
+            {
+                VideoPlayForm.Instance.VideoFile = file;
+                VideoPlayForm.Instance.MaximumSize = Screen.PrimaryScreen.WorkingArea.Size;
+                VideoPlayForm.Instance.ShowAtFront();
+            });
+            VideoPlayForm player = ProgramHost.Open<VideoPlayForm>();
+            ProgramHost.Assert(() => Field<VideoPlayer>(player, "videoPlayer").CurPlayState == VideoPlayer.PlayState.Playing);
+            return player;
         }
 
         public static void Click(Control control)

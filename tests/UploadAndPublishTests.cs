@@ -76,7 +76,7 @@ namespace Zenvitor.Tests
         [Fact]
         public void TheCloudButtonAsksToSignInAndUploadsNothingWithoutAnAccount()
         {
-            VideoPlayForm player = OpenPlayer();
+            VideoPlayForm player = OpenPlayer(Media.Clip());
             BeginClick(player, "btnVideoToClound");
             MessageBoxForm message = null;
             ProgramHost.Assert(() => (message = ProgramHost.Open<MessageBoxForm>()) != null);
@@ -141,7 +141,7 @@ namespace Zenvitor.Tests
         [Fact]
         public void PublishingToYouTubeOpensItsUploadPageAndNamesTheFile()
         {
-            VideoPlayForm player = OpenPlayer();
+            VideoPlayForm player = OpenPlayer(Media.Clip());
             PublishSelectForm select = Share(player);
             BeginClick(select, "dstYouTube");
             UploadHintForm hint = null;
@@ -157,7 +157,7 @@ namespace Zenvitor.Tests
         [Fact]
         public void APublisherGivenAMissingFileSaysSoAndOpensNothing()
         {
-            VideoPlayForm player = OpenPlayer();
+            VideoPlayForm player = OpenPlayer(Media.Clip());
             ProgramHost.Start().BeginInvoke((Action)(() => new DropBoxPublisher { OrignalFilePath = Path.Combine(Dir, "gone.mp4") }.Publish(player)));
             MessageBoxForm message = null;
             ProgramHost.Assert(() => (message = ProgramHost.Open<MessageBoxForm>()) != null);
@@ -193,7 +193,7 @@ namespace Zenvitor.Tests
         [Fact]
         public void TheEditorGivenAsASettingsFileGetsThePathWrittenAndNoEditorIsSaid()
         {
-            VideoPlayForm player = OpenPlayer();
+            VideoPlayForm player = OpenPlayer(Media.Clip());
             string ini = Path.Combine(Dir, "editor.ini");
             File.WriteAllText(ini, "");
             PropertyInfo editorPath = typeof(Program).GetProperty("VideoEditorPath");
@@ -243,20 +243,6 @@ namespace Zenvitor.Tests
         static string Clip8()
         {
             return Media.Clip("upload8.mp4", seconds: 8);
-        }
-
-        static VideoPlayForm OpenPlayer(string file = null)
-        {
-            file = file ?? Media.Clip();
-            ProgramHost.Ui(() =>
-            {
-                VideoPlayForm.Instance.VideoFile = file;
-                VideoPlayForm.Instance.MaximumSize = Screen.PrimaryScreen.WorkingArea.Size;
-                VideoPlayForm.Instance.ShowAtFront();
-            });
-            VideoPlayForm player = ProgramHost.Open<VideoPlayForm>();
-            ProgramHost.Assert(() => Field<VideoPlayer>(player, "videoPlayer").CurPlayState == VideoPlayer.PlayState.Playing);
-            return player;
         }
 
         static PublishSelectForm Share(VideoPlayForm player)

@@ -37,22 +37,6 @@ namespace Zenvitor.Tests
             }
         }
 
-        /// <summary>The frame at the given second of a video, as a bitmap (extracted with ffmpeg).</summary>
-        static Bitmap Frame(string video, double second)
-        {
-            string png = Media.Out(Path.GetFileNameWithoutExtension(video) + ".png");
-            var psi = new System.Diagnostics.ProcessStartInfo("ffmpeg",
-                "-v error -y -ss " + second.ToString(System.Globalization.CultureInfo.InvariantCulture) + " -i \"" + video + "\" -frames:v 1 \"" + png + "\"") { UseShellExecute = false };
-            using (var p = System.Diagnostics.Process.Start(psi))
-            {
-                p.WaitForExit();
-            }
-            using (var file = new Bitmap(png))
-            {
-                return new Bitmap(file);
-            }
-        }
-
         /// <summary>
         /// Runs a recording with the output in the tests' folder and "start over" after it (the record
         /// toolbar comes back instead of the player); the settings are put back afterwards.
@@ -164,7 +148,7 @@ namespace Zenvitor.Tests
                 var probe = Media.Probe(file);
                 Assert.Equal((400, 300), (probe.width, probe.height));
                 Assert.True(probe.duration > 1.5);
-                using (var frame = Frame(file, 1))
+                using (var frame = Media.Frame(file, 1))
                 {
                     Assert.True(IsCameraBlue(frame.GetPixel(cam.Left - region.Left + 2, cam.Bottom - region.Top - 3)));
                     Assert.False(IsCameraBlue(frame.GetPixel(cam.Left - region.Left - 20, cam.Bottom - region.Top - 3)));
@@ -211,7 +195,7 @@ namespace Zenvitor.Tests
 
                 var probe = Media.Probe(record.RecOptions.OutputFile);
                 Assert.Equal((picture.Width & ~1, picture.Height & ~1), (probe.width, probe.height));
-                using (var frame = Frame(record.RecOptions.OutputFile, 2))
+                using (var frame = Media.Frame(record.RecOptions.OutputFile, 2))
                 {
                     Assert.True(IsCameraBlue(frame.GetPixel(2, frame.Height - 3)));
                 }
