@@ -937,14 +937,15 @@ namespace Zenvitor.Media.FFMpeg
             {
                 // A single-input graph always ends with a "," left by its last label. That comma
                 // is removed before the graph is passed as the "-filter_complex" value. Without
-                // concat, the selected audio is also padded with apad into [a0], and "-t" then
-                // trims the output back to duration.
+                // concat, the selected audio, or its filter chain when that already ends in [a0],
+                // is also padded with apad into [a0], and "-t" then trims the output back to
+                // duration.
                 if (time_list_count == 1)
                 {
                     complex_filter = complex_filter.Substring(0, complex_filter.Length - 1);
                     if (task.concat_type == ConcatType.none && task.audio_stream != -1)
                     {
-                        complex_filter = complex_filter + ",[0:a:" + audio_index + "]apad[a0]";
+                        complex_filter = complex_filter.EndsWith("[a0]") ? complex_filter.Substring(0, complex_filter.Length - 4) + ",apad[a0]" : complex_filter + ",[0:a:" + audio_index + "]apad[a0]";
                         asf_flag="[a0]";
                     }
                     cmdargv.Add(complex_filter);
@@ -1694,12 +1695,12 @@ namespace Zenvitor.Media.FFMpeg
                     {
                         if (string.IsNullOrEmpty(flag))
                             VideoFilter = string.Format(CultureInfo.InvariantCulture,"[{0}:v:{1}]", index1, task.video_stream);
-                        // Maps the -100..100 sliders onto eq2 values. Saturation below 0 gives
+                        // Maps the -100..100 sliders onto eq values. Saturation below 0 gives
                         // s/-100, and saturation above 0 gives 1+s/50 (50 → 2). Brightness is
                         // b/100. Contrast below 0 gives 1+3c/100, and contrast above 0 gives
                         // 1+c/100. The preview uses 1-(s/-100) for negative saturation, so the two
                         // can differ.
-                        VideoFilter = VideoFilter + flag + string.Format(CultureInfo.InvariantCulture,"mp=eq2=1.0:{0}:{1}:{2}:1.0:1.0:1.0",
+                        VideoFilter = VideoFilter + flag + string.Format(CultureInfo.InvariantCulture,"eq=saturation={0}:brightness={1}:contrast={2}",
                             task.saturation < 0 ? (task.saturation / -100.0) : (((double)task.saturation / 50.0) + 1.0),
                             task.brightness / 100.0, task.contrast < 0 ? (((double)task.contrast / 100.0) * 3.0 + 1.0) : ((double)task.contrast / 100.0) + 1.0);
                         flag = ",";
@@ -2136,7 +2137,7 @@ namespace Zenvitor.Media.FFMpeg
                         cmdargv.Add(cmd);
                         cmd = "";
                     }
-                    cmd = cmd + flag + string.Format(CultureInfo.InvariantCulture,"mp=eq2=1.0:{0}:{1}:{2}:1.0:1.0:1.0",
+                    cmd = cmd + flag + string.Format(CultureInfo.InvariantCulture,"eq=saturation={0}:brightness={1}:contrast={2}",
                         _saturation < 0 ? 1.0 - (_saturation / -100.0) : (_saturation / 50.0) + 1.0, _brightness / 100.0, _contrast < 0 ? (_contrast / 100.0) * 3.0 + 1.0 : _contrast / 100.0 + 1.0);
                     flag = ",";
                 }
