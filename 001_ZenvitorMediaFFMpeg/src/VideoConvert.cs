@@ -981,11 +981,11 @@ namespace Zenvitor.Media.FFMpeg
                 AVCodecDll.av_lockmgr_register(null);
 
                 // A stopped task keeps its state; any other ends as finished, or as error when
-                // init completed, no signal came and ret is nonzero.
+                // no signal came and ret is nonzero.
                 if (_convertState != Taskstate.TASK_STOP)
                     _convertState = Taskstate.TASK_FINISH;
 
-                if (received_sigterm == 0 && ret != 0 && transcode_init_done != 0)
+                if (received_sigterm == 0 && ret != 0)
                     _convertState = Taskstate.TASK_ERROR;
 
                 // A final event reports full progress except when ret is 70.
@@ -3688,6 +3688,23 @@ namespace Zenvitor.Media.FFMpeg
                 }
             }
 
+            // The decoders are opened before the encoders: FFmpeg 5.1 gives a decoder its
+            // subtitle header only when it opens, and the encoders below copy that header.
+            /* init input streams */
+            for (i = 0; i < nb_input_streams; i++)
+            {
+                ret = init_input_stream(i, error, error.Length);
+                if (ret < 0)
+                {
+                    for (i = 0; i < nb_output_streams; i++)
+                    {
+                        OutputStream ost = output_streams[i];
+                        AVCodecDll.avcodec_close(ost.enc_ctx);
+                    }
+                    goto dump_format;
+                }
+            }
+
             for (i = 0; i < nb_output_streams; i++)
             {
                 OutputStream ost = output_streams[i];
@@ -3768,21 +3785,6 @@ namespace Zenvitor.Media.FFMpeg
                 // stream.
                 st.time_base = AVUtil.av_add_q(avctx.time_base, new AVRational { num = 0, den = 1 });
                 Marshal.StructureToPtr(st, ost.st, true);
-            }
-
-            /* init input streams */
-            for (i = 0; i < nb_input_streams; i++)
-            {
-                ret = init_input_stream(i, error, error.Length);
-                if (ret < 0)
-                {
-                    for (i = 0; i < nb_output_streams; i++)
-                    {
-                        OutputStream ost = output_streams[i];
-                        AVCodecDll.avcodec_close(ost.enc_ctx);
-                    }
-                    goto dump_format;
-                }
             }
 
             /* discard unused programs */
