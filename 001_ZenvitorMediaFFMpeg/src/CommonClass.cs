@@ -629,7 +629,7 @@ namespace Zenvitor.Media.FFMpeg
             time = "";
             time = time + temp_int; 
             time = time + ".";
-            time = time + ((microseconds % 1000000) / 1000);    
+            time = time + ((microseconds % 1000000) / 1000).ToString("D3");
 
             return time;
         }
@@ -1078,7 +1078,7 @@ namespace Zenvitor.Media.FFMpeg
                 task.in_acname = Marshal.PtrToStringAnsi(AVCodecDll.avcodec_get_name(acc2.codec_id));
                 task.in_samplerate = acc2.sample_rate;
                 IntPtr sptr = Marshal.AllocHGlobal(128);
-                AVUtil.av_get_channel_layout_string(sptr, 128, AVUtil.av_get_channel_layout_nb_channels(acc2.channel_layout), acc2.channel_layout);
+                AVUtil.av_get_channel_layout_string(sptr, 128, acc2.channels, acc2.channel_layout);
                 task.in_channel_layout = Marshal.PtrToStringAnsi(sptr);
                 Marshal.FreeHGlobal(sptr);
                 task.in_abitrate = (int)acc2.bit_rate;
