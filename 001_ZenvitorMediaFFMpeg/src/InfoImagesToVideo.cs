@@ -15,8 +15,9 @@ namespace Zenvitor.Media.FFMpeg
     /// seconds on a Back_Width x Back_Height background at 25 frames per second. The converter and
     /// the player read it as a script of FFmpeg's concat demuxer (ffconcat), which ImagesToVideoAVS
     /// writes beside the pictures it fits into the background. PresentOneImage makes a script of
-    /// the first picture only (a preview). Audio_Path is not in the script: the concat demuxer
-    /// plays its entries one after another and cannot put a sound under them.
+    /// the first picture only (a preview). The concat demuxer plays its entries one after another
+    /// and cannot put a sound under them, so with Audio_Path the script's pictures and the sound
+    /// are copied into one NUT file beside it, and that file is what the show is read from.
     /// </summary>
     public class InfoImagesToVideo
     {
@@ -105,7 +106,15 @@ namespace Zenvitor.Media.FFMpeg
 
                 string path = Path.Combine(dir, "images.ffconcat");
                 File.WriteAllText(path, sb.ToString(), new UTF8Encoding(false));
-                return path;
+                if (PresentOneImage || string.IsNullOrEmpty(Audio_Path))
+                    return path;
+                // The sound is cut or padded to the show's length and goes in as PCM, stream 1.
+                var task = new ConvertTask { in_file = path, out_file = Path.Combine(dir, "images.nut"), convert_type = ConvertType.ContactVideoandAudio,
+                    video_stream = 0, audio_stream = 0, out_vcname = "copy", out_acname = "pcm_s16le", duration = count * DurationPerImage * 1000000L,
+                    external_audioinfo = new ExternalAudioInfo { audio_path = Audio_Path, duration = CommonClass.GetMediaDuration(Audio_Path, false) } };
+                var vc = new VideoConvert();
+                vc.ResourceCleanupRegister(task);
+                return vc.VideoConvertInit(task) < 0 ? null : task.out_file;
             }
             catch (Exception ex)
             {
