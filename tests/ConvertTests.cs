@@ -44,6 +44,73 @@ namespace Zenvitor.Tests
         }
 
         [Fact]
+        public void VolumeSpeedAndPictureEffectsConvertAndAFailedConvertEndsInError()
+        {
+            foreach (string codec in new[] { "libx264", "nosuchcodec" })
+            {
+                ConvertTask task = Task("effects.mp4");
+                task.out_vcname = codec;
+                task.volume = 200;
+                task.pts_rate = 0.5;
+                task.brightness = 40;
+                task.contrast = 20;
+                task.saturation = 50;
+                var vc = new VideoConvert();
+                var progress = new List<Progress_EventData>();
+                vc.VideoConvertProgressEvent += (data, e) => progress.Add(data);
+                vc.ResourceCleanupRegister(task);
+
+                bool known = codec == "libx264";
+
+                Assert.Equal(known, vc.VideoConvertInit(task) >= 0);
+
+                Assert.Equal(known ? Taskstate.TASK_FINISH : Taskstate.TASK_ERROR, progress[progress.Count - 1].taskstate);
+                if (!known)
+                    continue;
+                Assert.Equal("video,audio", Media.Streams(task.out_file));
+                // The black bar on the left turns grey: at half the time, as the speed is doubled.
+                using (var frame = Media.Frame(task.out_file, 0.5))
+                    Assert.InRange(frame.GetPixel(20, 100).GetBrightness(), 0.25, 0.8);
+            }
+        }
+
+        [Fact]
+        public void SubtitlesAreExtractedToSrtAndToAssWithItsHeader()
+        {
+            string srt = Media.Out("lines.srt"), mkv = Media.Out("subtitled.mkv");
+            System.IO.File.WriteAllText(srt, "1\n00:00:00,500 --> 00:00:01,500\nHello there\n");
+            Media.Run("ffmpeg", "-v error -i \"" + Media.Clip() + "\" -i \"" + srt + "\" -map 0 -map 1 -c copy -c:s ass \"" + mkv + "\"");
+            foreach (string ext in new[] { ".srt", ".ass" })
+            {
+                var task = new ConvertTask { in_file = mkv, out_file = Media.Out("extracted" + ext), convert_type = ConvertType.ExtracSubtitle, subtitle_stream = 0 };
+                var vc = new VideoConvert();
+                vc.ResourceCleanupRegister(task);
+
+                Assert.Equal(0, vc.VideoConvertInit(task));
+
+                string text = System.IO.File.ReadAllText(task.out_file);
+                Assert.Contains("Hello there", text);
+                Assert.Contains(ext == ".srt" ? " --> 00:00:01," : "[Script Info]", text);
+            }
+        }
+
+        [Fact]
+        public void ABlackPictureUnderASoundLastsAsLongAsTheSound()
+        {
+            string wav = Media.Out("tone.wav");
+            Media.Run("ffmpeg", "-v error -f lavfi -i sine -t 2.05 -ac 2 \"" + wav + "\"");
+            var task = new ConvertTask { in_file = wav, out_file = Media.Out("black.mp4"), concat_type = ConcatType.VideoAndAudio, out_vcname = "libx264", out_acname = "aac", out_reso_w = 320, out_reso_h = 240 };
+            Assert.Equal(0, CommonClass.CheckInputMedia(task));
+            var vc = new VideoConvert();
+            vc.ResourceCleanupRegister(task);
+
+            Assert.True(vc.VideoConvertInit(task) >= 0);
+
+            Assert.Equal("video,audio", Media.Streams(task.out_file));
+            Assert.InRange(Media.Probe(task.out_file).duration, 2.0, 2.15);
+        }
+
+        [Fact]
         public void StopEndsARunningConvertAndPauseHoldsItUntilRestart()
         {
             ConvertTask task = Task("stopped.mp4", 20);

@@ -24,6 +24,13 @@ namespace Zenvitor.Tests
             Assert.Equal("h264", task.in_vcname);
             Assert.Equal("aac", task.in_acname);
             Assert.InRange(task.duration, 2900000, 3100000);
+
+            // A WAV leaves the channel layout unset: its channels are counted all the same.
+            string wav = Media.Out("stereo.wav");
+            Media.Run("ffmpeg", "-v error -f lavfi -i sine -t 1 -ac 2 \"" + wav + "\"");
+            var sound = new ConvertTask { in_file = wav };
+            Assert.Equal(0, CommonClass.CheckInputMedia(sound));
+            Assert.Equal("2 channels", sound.in_channel_layout);
         }
 
         [Fact]

@@ -187,6 +187,31 @@ namespace Zenvitor.Tests
         }
 
         [Fact]
+        public void PicturesWithASoundBecomeAVideoCarryingTheSoundForTheirDuration()
+        {
+            // A sound longer than the show is cut, a shorter one is padded with silence: the
+            // tone's mean over the 4 s is 1000 Hz, or 750 Hz when it sounds for 3 of them.
+            foreach (int seconds in new[] { 6, 3 })
+            {
+                string sound = Make("tone" + seconds + ".mp3", "-f lavfi -i sine=frequency=1000 -t " + seconds);
+                var info = new InfoImagesToVideo { ListImages = new List<string> { Picture("red.png", 200, 100, Color.Red), Picture("blue.png", 100, 200, Color.Blue) }, DurationPerImage = 2, Back_Width = 320, Back_Height = 240, Audio_Path = sound };
+                var task = new ConvertTask { out_file = Media.Out("pictures-sound.mp4"), out_vcname = "libx264", out_acname = "aac" };
+                Assert.Equal(0, CommonClass.SetParamsForImagesToVideo(info, task, true));
+
+                var vc = new VideoConvert();
+                vc.ResourceCleanupRegister(task);
+                Assert.True(vc.VideoConvertInit(task) >= 0);
+
+                Assert.Equal("video,audio", Media.Streams(task.out_file));
+                Assert.InRange(Media.Probe(task.out_file).duration, 3.9, 4.1);
+                double tone = 1000.0 * Math.Min(seconds, 4) / 4;
+                Assert.InRange(Frequency(task.out_file), tone - 50, tone + 50);
+                using (Bitmap red = Frame(task.out_file, 0.5, new Size(320, 240)))
+                    Assert.True(Red(red.GetPixel(160, 120)));
+            }
+        }
+
+        [Fact]
         public void Set3DParamTurnsASideBySideVideoIntoAnAnaglyph()
         {
             // Left view: the test pattern; right view: plain red. The red/cyan anaglyph takes red
