@@ -144,6 +144,36 @@ namespace Zenvitor.Tests
             ProgramHost.Assert(() => ProgramHost.Open<FileSavedVideoForm>() == null);
         }
 
+        /// <summary>
+        /// Nothing selected, a recording in the output folder (as after recording) is saved as
+        /// itself in its own format and converted in another one.
+        /// </summary>
+        [Fact]
+        public void SaveAsVideoOfTheWholeRecordingShowsItOrConvertsItToTheOptionsFormat()
+        {
+            string recording = Path.Combine(outDir, "whole.mp4");
+            File.Copy(Clip("whole.mp4", "testsrc=size=320x240:rate=25", 3), recording);
+            VideoPlayForm player = OpenPlayer(recording);
+            Click(player, "btnPlay");
+            string format = ProgramHost.Ui(() => AppConfig.OutputVideoFileFormat);
+            try
+            {
+                ProgramHost.Ui(() => AppConfig.OutputVideoFileFormat = "MP4");
+                FileSavedVideoForm saved = SaveFromPlayer(player, "dstVideoFile");
+                Assert.Equal("whole.mp4", ProgramHost.Ui(() => saved.FileName));
+                Click(saved, "btnDone");
+
+                ProgramHost.Ui(() => AppConfig.OutputVideoFileFormat = "MKV");
+                Click(SaveFromPlayer(player, "dstVideoFile"), "btnDone");
+                Assert.InRange(Media.Probe(Path.Combine(outDir, "whole.mkv")).duration, 2.8, 3.2);
+                Assert.Equal(2, Directory.GetFiles(outDir).Length);
+            }
+            finally
+            {
+                ProgramHost.Ui(() => AppConfig.OutputVideoFileFormat = format);
+            }
+        }
+
         [Fact]
         public void SaveAsGifWritesTheWholeRecordingAsAGif()
         {

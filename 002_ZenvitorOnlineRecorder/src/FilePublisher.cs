@@ -78,11 +78,13 @@ namespace Zenvitor.OnlineRecorder
             string fileName = FileTitle + "." + FileFormat.ToLower();
             NewFilePath = Path.Combine(FileDir, fileName);
 
-            // The whole recording into its own path: nothing to write.
-            if (SelectedRangeStart == 0 && ClipDuration < 0 && !AddWatermark && !string.IsNullOrEmpty(OrignalFilePath) &&
+            // The whole recording (the player names only the whole length after the recording) into
+            // its own path: nothing to write; the saved form shows it.
+            if (SelectedRangeStart == 0 && !AddWatermark && !string.IsNullOrEmpty(OrignalFilePath) &&
                 string.Equals(Path.GetFullPath(NewFilePath), Path.GetFullPath(OrignalFilePath), StringComparison.OrdinalIgnoreCase))
             {
                 OnPublishFinished();
+                ShowSavedForm();
                 return;
             }
 
@@ -164,7 +166,11 @@ namespace Zenvitor.OnlineRecorder
             }
 
             OnFileSaved(info);
+            ShowSavedForm();
+        }
 
+        private void ShowSavedForm()
+        {
             using (FileSavedVideoForm savedForm = new FileSavedVideoForm())
             {
                 savedForm.FilePath = NewFilePath;
