@@ -450,13 +450,18 @@ namespace Zenvitor.Tests
         }
 
         [Fact]
-        public void ALaunchersMessagesChooseThePreferredRegionAndStartAndStopTheRecording()
+        public void ALaunchersMessagesChooseThePreferredRegionAndStartMoveAndStopTheRecording()
         {
             AppMainForm main = ProgramHost.Start();
+            bool boundary = AppConfig.RecShowBoundary;
+            Rectangle moved = new Rectangle(600, 300, 320, 240);
+            var red = ProgramHost.Ui(() => new Form { FormBorderStyle = FormBorderStyle.None, BackColor = Color.Red, StartPosition = FormStartPosition.Manual, Bounds = moved, ShowInTaskbar = false });
             var files = WithRecordings(() =>
             {
                 try
                 {
+                    AppConfig.RecShowBoundary = true;
+                    ProgramHost.Ui(() => red.Show());
                     // The launcher is known by its handle (the online build).
                     AppConfig.LauncherHandle = "12345";
                     AppConfig.RecPreferedRegion = "101,99,321,241";
@@ -473,6 +478,10 @@ namespace Zenvitor.Tests
                     Until(enumRecStatus.Playing);
                     Assert.False(ProgramHost.Ui(() => Toolbar.Visible));
                     Thread.Sleep(1500);
+                    // The region and its frame follow the launcher to the red form.
+                    Send(main, "{\"K\":\"MoveLocation\",\"V\":{\"Location\":\"600,300\"}}");
+                    ProgramHost.Assert(() => ProgramHost.Ui(() => ProgramHost.Open<RecBoundaryForm>().Bounds) == Rectangle.Inflate(moved, 3, 3));
+                    Thread.Sleep(1500);
                     Send(main, "{\"K\":\"StartRecording\"}");
                     Send(main, "{\"K\":\"StopRecording\"}");
                     Until(enumRecStatus.Stopped);
@@ -481,13 +490,17 @@ namespace Zenvitor.Tests
                 {
                     AppConfig.LauncherHandle = "";
                     AppConfig.RecPreferedRegion = "";
+                    AppConfig.RecShowBoundary = boundary;
+                    ProgramHost.Ui(() => red.Close());
                 }
             });
 
             Assert.Equal(1, files.Count);
             var (width, height, duration) = Media.Probe(files[0]);
             Assert.Equal((320, 240), (width, height));
-            Assert.InRange(duration, 1.0, 3.0);
+            Assert.InRange(duration, 2.5, 4.5);
+            Assert.False(IsRed(Media.Frame(files[0], 0.5).GetPixel(160, 120)));
+            Assert.True(IsRed(Media.Frame(files[0], duration - 0.3).GetPixel(160, 120)));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Zenvitor.OnlineRecorder
     /// </summary>
     public class RecBoundaryForm : BaseForm
     {
-        private const int Thickness = 3;
+        internal const int Thickness = 3;
 
         public RecBoundaryForm(Rectangle region)
         {

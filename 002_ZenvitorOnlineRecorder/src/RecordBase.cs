@@ -62,8 +62,7 @@ namespace Zenvitor.OnlineRecorder
         }
 
         /// <summary>
-        /// The recording engine records the region it was started with, so a running recording
-        /// cannot be moved; the request is logged.
+        /// A recording without a screen region of its own to move (the webcam's) logs the request.
         /// </summary>
         public virtual void MoveRecRegionToLocation(int x, int y)
         {

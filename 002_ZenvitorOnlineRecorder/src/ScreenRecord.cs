@@ -101,6 +101,16 @@ namespace Zenvitor.OnlineRecorder
             }
         }
 
+        /// <summary>
+        /// Moves the recorded region, and its frame, so that its top left corner is at x,y.
+        /// </summary>
+        public override void MoveRecRegionToLocation(int x, int y)
+        {
+            Rec.MoveRegion(x, y);
+            var frame = boundary;
+            frame?.BeginInvoke((Action)(() => frame.Location = new Point(x - RecBoundaryForm.Thickness, y - RecBoundaryForm.Thickness)));
+        }
+
         private void CreateToolbar(Rectangle screenBounds)
         {
             toolbar = new RecordControlFormNew();

@@ -2,8 +2,8 @@
 // engine, not available), written from its callers. It records the chosen screen region for real:
 // a thread grabs the region with Graphics.CopyFromScreen at the configured frame rate and hands the
 // raw frames to Debian's ffmpeg program, which writes the output file in the format of its
-// extension. Pause, resume, stop and cancel are supported; the events are raised from the
-// recording thread. No sound is recorded (the stand-in knows no audio devices).
+// extension. Pause, resume, stop, cancel and moving the region are supported; the events are raised
+// from the recording thread. No sound is recorded (the stand-in knows no audio devices).
 using System;
 using System.Diagnostics;
 using System.Drawing;
@@ -52,6 +52,7 @@ namespace Zenvitor.Utils.Record
         // The running recording and the request the callers made of it, guarded by sync.
         static string sessionId;
         static bool pauseRequested, stopRequested, cancelRequested;
+        static Point? moveRequested;
         static volatile enumRecStatus status = enumRecStatus.Stopped;
 
         /// <summary>(sessionId) recording began.</summary>
@@ -102,6 +103,7 @@ namespace Zenvitor.Utils.Record
                 }
                 sessionId = id;
                 pauseRequested = stopRequested = cancelRequested = false;
+                moveRequested = null;
             }
 
             FFmpegPipeWriter writer = null;
@@ -171,6 +173,12 @@ namespace Zenvitor.Utils.Record
         public static void Cancel()
         {
             Request(() => cancelRequested = true);
+        }
+
+        /// <summary>Moves the recorded region's top left corner to x,y; later frames come from there.</summary>
+        public static void MoveRegion(int x, int y)
+        {
+            Request(() => moveRequested = new Point(x, y));
         }
 
         static void Request(Action change)
@@ -244,11 +252,18 @@ namespace Zenvitor.Utils.Record
                     while (true)
                     {
                         bool wantPause, wantStop, wantCancel;
+                        Point? moveTo;
                         lock (sync)
                         {
                             wantPause = pauseRequested;
                             wantStop = stopRequested;
                             wantCancel = cancelRequested;
+                            moveTo = moveRequested;
+                            moveRequested = null;
+                        }
+                        if (moveTo.HasValue)
+                        {
+                            Grabber.MoveTo(moveTo.Value);
                         }
                         if (wantStop || wantCancel)
                         {

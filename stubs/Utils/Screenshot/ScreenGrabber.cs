@@ -11,7 +11,7 @@ namespace Zenvitor.Utils.Screenshot
 {
     internal sealed class ScreenGrabber : IDisposable
     {
-        readonly Rectangle region;
+        Rectangle region;
         readonly Bitmap bitmap;
         readonly Graphics graphics;
         readonly byte[] frame;
@@ -49,6 +49,12 @@ namespace Zenvitor.Utils.Screenshot
                 bitmap.UnlockBits(data);
             }
             return frame;
+        }
+
+        /// <summary>Moves the region to grab (its size stays).</summary>
+        public void MoveTo(Point location)
+        {
+            region.Location = location;
         }
 
         /// <summary>Returns a new bitmap holding what the screen shows in the given rectangle.</summary>
