@@ -208,7 +208,9 @@ namespace Zenvitor.Tests
         {
             RecProcessingForm processing = Field<RecProcessingForm>(ProgramHost.Start(), "recProcessingForm");
             bool processingShown = false;
-            EventHandler onShown = (s, e) => processingShown |= processing.Visible;
+            // Shown while the file is being finished: its index (moov) is not written yet.
+            EventHandler onShown = (s, e) => processingShown |= processing.Visible &&
+                !Encoding.ASCII.GetString(File.ReadAllBytes(Rec.Options.OutputFile)).Contains("moov");
             ProgramHost.Ui(() => processing.VisibleChanged += onShown);
             string played = null;
             var files = WithRecordings(() =>

@@ -65,7 +65,7 @@ namespace Zenvitor.Utils.Record
         public static event Action<string> onResume;
         /// <summary>(sessionId, stop type, output file, recorded milliseconds) before the file is finished.</summary>
         public static event Action<string, enumRecStopType, string, long> onStopping;
-        /// <summary>(sessionId, stop type, output file) once the engine is free again.</summary>
+        /// <summary>(sessionId, stop type, output file) once capturing has stopped and the engine is free again, before the file is finished.</summary>
         public static event Action<string, enumRecStopType, string> onStopped;
         /// <summary>(sessionId, percent, video file, audio file, output file); ffmpeg finishes the file as it stops, so 100 is raised once, after onStopped.</summary>
         public static event Action<string, int, string, string, string> onProcessing;
@@ -335,30 +335,26 @@ namespace Zenvitor.Utils.Record
 
                 long recorded = clock.ElapsedMilliseconds;
                 Raise(onStopping, h => h(Id, stopType, OutputFile, recorded));
-                bool finished = false;
-                if (stopType == enumRecStopType.Normal)
-                {
-                    finished = Writer.Finish();
-                }
-                Writer.Dispose();
                 Grabber.Dispose();
                 if (stopType == enumRecStopType.Cancel)
                 {
+                    Writer.Dispose();
                     TryDelete(OutputFile);
                 }
-                else if (!finished)
+                EndSession();
+                Raise(onStopped, h => h(Id, stopType, OutputFile));
+                if (stopType == enumRecStopType.Normal && !Writer.Finish())
                 {
+                    Writer.Dispose();
                     log.Error("ffmpeg could not finish the recording: " + Writer.ErrorText);
-                    EndSession();
                     Raise(onError, h => h(Id, enumErrorCode.Unknown, Writer.ErrorText));
                     return;
                 }
 
                 log.InfoFormat("Recording {0} ({1}) after {2} ms: {3}.", stopType, Id, recorded, OutputFile);
-                EndSession();
-                Raise(onStopped, h => h(Id, stopType, OutputFile));
                 if (stopType == enumRecStopType.Normal)
                 {
+                    Writer.Dispose();
                     Raise(onProcessing, h => h(Id, 100, OutputFile, null, OutputFile));
                     Raise(onCompleted, h => h(Id, new MediaInfo(OutputFile)));
                 }
