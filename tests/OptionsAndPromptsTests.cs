@@ -66,7 +66,7 @@ namespace Zenvitor.Tests
         static void KeepingSettings(Action test)
         {
             var props = new[] { "OutputAutoSaveDir", "OutputVideoFileFormat", "RecVideoFrameRate", "RecVideoBitrate", "RecShowCountdown",
-                "RecCompleteAction", "HotkeyRecStart", "HotkeyRecStop", "HotkeyRecPauseResume", "HotkeyRecToolbarShowHide" }
+                "RecCompleteAction", "RecIncludeMouse", "RecAudioQuality", "HotkeyRecStart", "HotkeyRecStop", "HotkeyRecPauseResume", "HotkeyRecToolbarShowHide" }
                 .Select(n => typeof(AppConfig).GetProperty(n)).ToList();
             var values = ProgramHost.Ui(() => props.Select(p => p.GetValue(null)).ToList());
             try
@@ -135,6 +135,33 @@ namespace Zenvitor.Tests
                 Assert.Equal(dir, Path.GetDirectoryName(next.OutputFile));
                 Assert.Equal(".avi", Path.GetExtension(next.OutputFile));
                 Assert.Equal("mpeg4", next.VideoCodec);
+            });
+        }
+
+        [Fact]
+        public void ChoicesInTheMouseAndAudioDialogsSurviveTheOptionsOK()
+        {
+            ProgramHost.Start();
+            KeepingSettings(() =>
+            {
+                bool mouse = ProgramHost.Ui(() => AppConfig.RecIncludeMouse);
+                string quality = ProgramHost.Ui(() => AppConfig.RecAudioQuality) == "Low" ? "High" : "Low";
+                OptionsForm options = OpenOptions();
+                var rec = Field<RecordSetCtrl>(options, "recSetCtrl");
+                Click(rec, "btnMouseSet", later: true);
+                var mouseDialog = WaitOpen<MouseSettingForm>();
+                ProgramHost.Ui(() => Field<CustomCheckBox>(mouseDialog, "chkIncludeMouse").IsChecked = !mouse);
+                Click(mouseDialog, "btnOK");
+                WaitClosed<MouseSettingForm>();
+                Click(rec, "btnAudioSet", later: true);
+                var audioDialog = WaitOpen<AudioInputSettingForm>();
+                ProgramHost.Ui(() => Field<RoundDropDownList>(audioDialog, "rddQuality").ComboBox.SelectedIndex = quality == "High" ? 0 : 2);
+                Click(audioDialog, "btnOK");
+                WaitClosed<AudioInputSettingForm>();
+
+                Click(options, "btnOK");
+                WaitClosed<OptionsForm>();
+                Assert.Equal((!mouse, quality), ProgramHost.Ui(() => (AppConfig.RecIncludeMouse, AppConfig.RecAudioQuality)));
             });
         }
 

@@ -146,6 +146,18 @@ namespace Zenvitor.OnlineRecorder.Controls
 
         void OnAppConfigChanged(object sender, PropertyChangedEventArgs e)
         {
+            // The Mouse and Audio settings dialogs write these too; the boxes follow, so that OK
+            // saves the dialogs' choices.
+            if (e.PropertyName == nameof(AppConfig.RecIncludeMouse))
+            {
+                this.FindForm()?.SafeInvokeCallback(() => chkIncludeCursor.IsChecked = AppConfig.RecIncludeMouse);
+            }
+            if (e.PropertyName == nameof(AppConfig.RecAudioQuality))
+            {
+                this.FindForm()?.SafeInvokeCallback(() => this.rddAudioQuality.ComboBox.SelectedIndex =
+                    AppConfig.RecAudioQuality == enumAudioQuality.High.ToString() ? 0
+                    : AppConfig.RecAudioQuality == enumAudioQuality.Low.ToString() ? 2 : 1);
+            }
             if (e.PropertyName == nameof(AppConfig.RecHotspotEnabled))
             {
                 Form form = this.FindForm();
