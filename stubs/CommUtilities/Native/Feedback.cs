@@ -1,8 +1,11 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): the Feedback class of
 // its Native namespace, written from its caller in part 002 (AppMainForm.cs: AddLogFile for each
-// log and dump file, then SubmitFeedback). There is no feedback service here: the files are only
-// listed, and SubmitFeedback sends nothing; it logs what would have gone and forgets the list.
+// log and dump file, then SubmitFeedback). There is no feedback service here: like the upload
+// stand-in, SubmitFeedback keeps the listed files locally, copying them into a folder of its own
+// (Zenvitor/Feedback/<date-time> under the user's local application data), and logs where.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using log4net;
 
 namespace Zenvitor.CommUtilities.Native
@@ -15,7 +18,7 @@ namespace Zenvitor.CommUtilities.Native
 
         /// <summary>
         /// Lists a file to go with the next feedback. deleteAfterSubmit (false from every caller)
-        /// would remove the file once sent; nothing is sent here, so nothing is removed.
+        /// would remove the file once sent; the stand-in keeps a copy and removes nothing.
         /// </summary>
         public static void AddLogFile(string filePath, bool deleteAfterSubmit)
         {
@@ -31,8 +34,21 @@ namespace Zenvitor.CommUtilities.Native
         {
             lock (sync)
             {
-                log.InfoFormat("Feedback not sent (no feedback service here); {0} log file(s) listed: {1}",
-                    logFiles.Count, string.Join(", ", logFiles));
+                string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    "Zenvitor", "Feedback", DateTime.Now.ToString("yyyyMMdd_HHmmss"));
+                try
+                {
+                    Directory.CreateDirectory(dir);
+                    foreach (string file in logFiles)
+                    {
+                        File.Copy(file, Path.Combine(dir, Path.GetFileName(file)), true);
+                    }
+                    log.InfoFormat("Feedback kept in {0}: {1} file(s), {2}", dir, logFiles.Count, string.Join(", ", logFiles));
+                }
+                catch (Exception ex)
+                {
+                    log.Error("Feedback could not be kept in " + dir, ex);
+                }
                 logFiles.Clear();
             }
         }
