@@ -78,12 +78,15 @@ namespace Zenvitor.Tests
         {
             VideoPlayForm player = OpenPlayer(Media.Clip());
             BeginClick(player, "btnVideoToClound");
+            // "Learn more" of the cloud tip has no address to open here.
+            ProgramHost.Ui(() => Call(Field<UploadToCloudToolTipForm>(player, "uploadToCloudToolTipForm"), "lnkMore_LinkClicked", null, null));
             MessageBoxForm message = null;
             ProgramHost.Assert(() => (message = ProgramHost.Open<MessageBoxForm>()) != null);
             ProgramHost.Ui(() => message.Close());
             Thread.Sleep(500);
             Assert.Null(ProgramHost.Open<VideoUploadingForm>());
             Assert.False(Directory.Exists(cloud));
+            Assert.Empty(Opened());
         }
 
         [Fact]

@@ -17,11 +17,11 @@ namespace Zenvitor.OnlineRecorder
 
         public static string PurchaseWithLogin { get { return CommProductInfo.GetUrlWithLoginInfo(Purchase, Account.Uid, Account.UserToken); } }
 
-        public static string RecCloudAbout { get { return ProductPageWidthSlash + "about"; } }
+        public static string RecCloudAbout { get { return ProductPageWidthSlash == "" ? "" : ProductPageWidthSlash + "about"; } }
 
         public static string RecCloudUpload { get { return ProductPageWidthSlash + "user/upload/"; } }
 
-        public static string ShowMoreAbout { get { return ProductPageWidthSlash + "about"; } }
+        public static string ShowMoreAbout { get { return ProductPageWidthSlash == "" ? "" : ProductPageWidthSlash + "about"; } }
 
         // No trailing slash: callers append "/" and the query.
         public static string ShowMoreUploadManager { get { return ProductPageWidthSlash + "user/upload"; } }
@@ -53,7 +53,7 @@ namespace Zenvitor.OnlineRecorder
 
         /// <summary>
         /// Guarantees one trailing slash so relative paths like "about" join correctly; an empty
-        /// product URL yields "", leaving bare relative links.
+        /// product URL yields "" (there is no page to join to).
         /// </summary>
         private static string ProductPageWidthSlash
         {
