@@ -39,16 +39,16 @@ namespace Zenvitor.OnlineRecorder
         };
 
         /// <summary>
-        /// The recording engine finds no sound devices here (it records no sound).
+        /// Whether the recording engine lists a sound device of the kind.
         /// </summary>
         public static bool HasPlaybackDevice
         {
-            get { return false; }
+            get { return RecAudio.GetDeviceNames(enumAudioDeviceType.Playback).Length > 0; }
         }
 
         public static bool HasRecordingDevice
         {
-            get { return false; }
+            get { return RecAudio.GetDeviceNames(enumAudioDeviceType.Recording).Length > 0; }
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 // Stand-in for the RecAudio type of the maker's Zenvitor.Utils.Record library (not available),
-// written from its callers: volume, mute and level meter of the sound devices. The stand-in knows
-// no sound devices: it keeps the volume and mute values it is given, its meter reads silence and its
-// level events never fire.
+// written from its callers: the sound devices, their volume, mute and level meter. The stand-in knows
+// no sound devices (its lists are empty): it keeps the volume and mute values it is given, its meter
+// reads silence and its level events never fire.
 using System;
 
 namespace Zenvitor.Utils.Record
@@ -16,6 +16,12 @@ namespace Zenvitor.Utils.Record
 
         /// <summary>Level (0 to short.MaxValue) of the microphone; never raised, there is no device.</summary>
         public static event Action<int> MicrophoneVolumeMonitorValueChanged;
+
+        /// <summary>Names of the sound devices of a kind: none here.</summary>
+        public static string[] GetDeviceNames(enumAudioDeviceType type)
+        {
+            return new string[0];
+        }
 
         public static bool MuteGet(enumAudioDeviceType type)
         {
