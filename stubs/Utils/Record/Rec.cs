@@ -2,8 +2,8 @@
 // engine, not available), written from its callers. It records the chosen screen region for real:
 // a thread grabs the region with Graphics.CopyFromScreen at the configured frame rate and hands the
 // raw frames to Debian's ffmpeg program, which writes the output file in the format of its
-// extension. Pause, resume, stop and cancel are supported; the events are raised from the
-// recording thread. No sound is recorded (the stand-in knows no audio devices).
+// extension. Pause, resume, stop, cancel and moving the region are supported; the events are raised
+// from the recording thread. No sound is recorded (the stand-in knows no audio devices).
 using System;
 using System.Diagnostics;
 using System.Drawing;
@@ -52,6 +52,7 @@ namespace Zenvitor.Utils.Record
         // The running recording and the request the callers made of it, guarded by sync.
         static string sessionId;
         static bool pauseRequested, stopRequested, cancelRequested;
+        static Point? moveRequested;
         static volatile enumRecStatus status = enumRecStatus.Stopped;
 
         /// <summary>(sessionId) recording began.</summary>
@@ -64,7 +65,7 @@ namespace Zenvitor.Utils.Record
         public static event Action<string> onResume;
         /// <summary>(sessionId, stop type, output file, recorded milliseconds) before the file is finished.</summary>
         public static event Action<string, enumRecStopType, string, long> onStopping;
-        /// <summary>(sessionId, stop type, output file) once the engine is free again.</summary>
+        /// <summary>(sessionId, stop type, output file) once capturing has stopped and the engine is free again, before the file is finished.</summary>
         public static event Action<string, enumRecStopType, string> onStopped;
         /// <summary>(sessionId, percent, video file, audio file, output file); ffmpeg finishes the file as it stops, so 100 is raised once, after onStopped.</summary>
         public static event Action<string, int, string, string, string> onProcessing;
@@ -102,6 +103,7 @@ namespace Zenvitor.Utils.Record
                 }
                 sessionId = id;
                 pauseRequested = stopRequested = cancelRequested = false;
+                moveRequested = null;
             }
 
             FFmpegPipeWriter writer = null;
@@ -171,6 +173,12 @@ namespace Zenvitor.Utils.Record
         public static void Cancel()
         {
             Request(() => cancelRequested = true);
+        }
+
+        /// <summary>Moves the recorded region's top left corner to x,y; later frames come from there.</summary>
+        public static void MoveRegion(int x, int y)
+        {
+            Request(() => moveRequested = new Point(x, y));
         }
 
         static void Request(Action change)
@@ -244,11 +252,18 @@ namespace Zenvitor.Utils.Record
                     while (true)
                     {
                         bool wantPause, wantStop, wantCancel;
+                        Point? moveTo;
                         lock (sync)
                         {
                             wantPause = pauseRequested;
                             wantStop = stopRequested;
                             wantCancel = cancelRequested;
+                            moveTo = moveRequested;
+                            moveRequested = null;
+                        }
+                        if (moveTo.HasValue)
+                        {
+                            Grabber.MoveTo(moveTo.Value);
                         }
                         if (wantStop || wantCancel)
                         {
@@ -320,30 +335,26 @@ namespace Zenvitor.Utils.Record
 
                 long recorded = clock.ElapsedMilliseconds;
                 Raise(onStopping, h => h(Id, stopType, OutputFile, recorded));
-                bool finished = false;
-                if (stopType == enumRecStopType.Normal)
-                {
-                    finished = Writer.Finish();
-                }
-                Writer.Dispose();
                 Grabber.Dispose();
                 if (stopType == enumRecStopType.Cancel)
                 {
+                    Writer.Dispose();
                     TryDelete(OutputFile);
                 }
-                else if (!finished)
+                EndSession();
+                Raise(onStopped, h => h(Id, stopType, OutputFile));
+                if (stopType == enumRecStopType.Normal && !Writer.Finish())
                 {
+                    Writer.Dispose();
                     log.Error("ffmpeg could not finish the recording: " + Writer.ErrorText);
-                    EndSession();
                     Raise(onError, h => h(Id, enumErrorCode.Unknown, Writer.ErrorText));
                     return;
                 }
 
                 log.InfoFormat("Recording {0} ({1}) after {2} ms: {3}.", stopType, Id, recorded, OutputFile);
-                EndSession();
-                Raise(onStopped, h => h(Id, stopType, OutputFile));
                 if (stopType == enumRecStopType.Normal)
                 {
+                    Writer.Dispose();
                     Raise(onProcessing, h => h(Id, 100, OutputFile, null, OutputFile));
                     Raise(onCompleted, h => h(Id, new MediaInfo(OutputFile)));
                 }
