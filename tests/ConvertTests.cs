@@ -54,7 +54,7 @@ namespace Zenvitor.Tests
                 task.pts_rate = 0.5;
                 task.brightness = 40;
                 task.contrast = 20;
-                task.saturation = 50;
+                task.saturation = -100;
                 var vc = new VideoConvert();
                 var progress = new List<Progress_EventData>();
                 vc.VideoConvertProgressEvent += (data, e) => progress.Add(data);
@@ -68,9 +68,14 @@ namespace Zenvitor.Tests
                 if (!known)
                     continue;
                 Assert.Equal("video,audio", Media.Streams(task.out_file));
-                // The black bar on the left turns grey: at half the time, as the speed is doubled.
+                // Twice the speed: half the length. The black bar on the left turns grey, and the
+                // magenta one loses its colour.
+                Assert.InRange(Media.Probe(task.out_file).duration, 1.4, 1.7);
                 using (var frame = Media.Frame(task.out_file, 0.5))
+                {
                     Assert.InRange(frame.GetPixel(20, 100).GetBrightness(), 0.25, 0.8);
+                    Assert.InRange(frame.GetPixel(100, 60).GetSaturation(), 0, 0.1);
+                }
             }
         }
 

@@ -939,7 +939,7 @@ namespace Zenvitor.Media.FFMpeg
                 // is removed before the graph is passed as the "-filter_complex" value. Without
                 // concat, the selected audio, or its filter chain when that already ends in [a0],
                 // is also padded with apad into [a0], and "-t" then trims the output back to
-                // duration.
+                // duration, times pts_rate for a changed speed.
                 if (time_list_count == 1)
                 {
                     complex_filter = complex_filter.Substring(0, complex_filter.Length - 1);
@@ -954,7 +954,7 @@ namespace Zenvitor.Media.FFMpeg
                     {
                         cmdTime = "-t";
                         cmdargv.Add(cmdTime);
-                        cmdargv.Add(duration.ToString(CultureInfo.InvariantCulture));
+                        cmdargv.Add(((long)(duration * task.pts_rate)).ToString(CultureInfo.InvariantCulture));
                     }
                 }
             }
@@ -1696,12 +1696,11 @@ namespace Zenvitor.Media.FFMpeg
                         if (string.IsNullOrEmpty(flag))
                             VideoFilter = string.Format(CultureInfo.InvariantCulture,"[{0}:v:{1}]", index1, task.video_stream);
                         // Maps the -100..100 sliders onto eq values. Saturation below 0 gives
-                        // s/-100, and saturation above 0 gives 1+s/50 (50 → 2). Brightness is
-                        // b/100. Contrast below 0 gives 1+3c/100, and contrast above 0 gives
-                        // 1+c/100. The preview uses 1-(s/-100) for negative saturation, so the two
-                        // can differ.
+                        // 1-(s/-100), as in the preview, and saturation above 0 gives 1+s/50 (50 → 2).
+                        // Brightness is b/100. Contrast below 0 gives 1+3c/100, and contrast above 0
+                        // gives 1+c/100.
                         VideoFilter = VideoFilter + flag + string.Format(CultureInfo.InvariantCulture,"eq=saturation={0}:brightness={1}:contrast={2}",
-                            task.saturation < 0 ? (task.saturation / -100.0) : (((double)task.saturation / 50.0) + 1.0),
+                            task.saturation < 0 ? 1.0 - (task.saturation / -100.0) : (((double)task.saturation / 50.0) + 1.0),
                             task.brightness / 100.0, task.contrast < 0 ? (((double)task.contrast / 100.0) * 3.0 + 1.0) : ((double)task.contrast / 100.0) + 1.0);
                         flag = ",";
                     }
