@@ -31,7 +31,7 @@ namespace Zenvitor.Media.FFMpeg
                 // Resets to the default refresh period. video_refresh can only shorten this
                 // through FFMIN, never lengthen it.
                 remaining_time = REFRESH_RATE;
-                if (is1.show_mode != ShowMode.SHOW_MODE_NONE)
+                if (is1.show_mode != ShowMode.SHOW_MODE_NONE && is1.abort_request == 0)
                 {
                     video_refresh(IntPtr.Zero, ref remaining_time);
                 }
