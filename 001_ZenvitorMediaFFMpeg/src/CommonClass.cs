@@ -1621,6 +1621,7 @@ namespace Zenvitor.Media.FFMpeg
             if (bsdl)
             {
                 uint flags = (uint)SDL.SDL_InitFlags.SDL_INIT_VIDEO;
+                SDL.SDL_SetHint("SDL_NO_SIGNAL_HANDLERS", "1");
                 ret = SDL.SDL_Init(flags);
                 if (ret < 0)
                 {
