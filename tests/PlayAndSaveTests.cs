@@ -113,6 +113,8 @@ namespace Zenvitor.Tests
             ProgramHost.Ui(() => Call(picture, "OnDoubleClick", EventArgs.Empty));
             Assert.Equal(ProgramHost.Ui(() => Screen.FromControl(player).Bounds), ProgramHost.Ui(() => player.Bounds));
             Until("whole picture in full screen", () => ShowsTestPattern(picture, 0.9), video);
+            Assert.Equal(ProgramHost.Ui(() => new Point((picture.Parent.Width - picture.Width) / 2, (picture.Parent.Height - picture.Height) / 2)),
+                ProgramHost.Ui(() => picture.Location));
             ProgramHost.Ui(() => Call(player, "VideoPlayForm_KeyDown", player, new KeyEventArgs(Keys.Escape)));
             Assert.Equal(before, ProgramHost.Ui(() => player.Bounds));
         }

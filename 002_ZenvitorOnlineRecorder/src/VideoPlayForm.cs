@@ -1082,10 +1082,12 @@ namespace Zenvitor.OnlineRecorder
             // those nested calls skip the size calculation.
             if (!calculatingSize)
             {
+                calculatingSize = true;
                 if (byVideoSize)
                     CalcDefaultSizeByVideo();
                 else
                     CalcSizeManual();
+                calculatingSize = false;
 
                 pnlBottom.Width = this.Width - this.Padding.Horizontal;
                 UpdateBottomLayout();
