@@ -71,6 +71,13 @@ namespace Zenvitor.Tests
                 player.step_to_next_frame();
                 Thread.Sleep(500);
                 Assert.InRange(Difference(Grab(box), shown), 0.05, 255);
+                // Seeks while paused show the picture sought to (2 s and 6 s are key frames).
+                foreach (double at in new[] { 0.25, 0.75, 0.25, 0.75 })
+                {
+                    player.Seek_Bar(at);
+                    Thread.Sleep(500);
+                    Assert.InRange(Difference(Grab(box), Frame(clip, at * 8, shown.Size)), 0, 15);
+                }
 
                 Assert.Equal(0, player.Play());
                 ProgramHost.Assert(() => time > held + 0.5);

@@ -218,7 +218,7 @@ namespace Zenvitor.Media.FFMpeg
                         video_display(is1);
                     }
                     //如果没有暂停，更新下frameinfo信息，从pictq里面找到一个要播放的帧，
-                    if (is1.paused == 0)
+                    if (!paused_frame)
                     {
                         //pictq_next_picture用来取下一帧
                         pictq_next_picture(is1);
