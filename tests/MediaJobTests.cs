@@ -83,6 +83,11 @@ namespace Zenvitor.Tests
                 ProgramHost.Assert(() => time > held + 0.5);
                 player.Seek_Bar(0.5);
                 ProgramHost.Assert(() => time >= 4 && time < 5);
+                // A step of 2 s lands on the key frame after its target, short of the end.
+                player.forward_backward_video(2);
+                ProgramHost.Assert(() => time >= 5.9);
+                Thread.Sleep(200);
+                Assert.InRange(time, 5.9, 7.9);
 
                 player.audio_volume(0);
                 long loud = new FileInfo(sound).Length;

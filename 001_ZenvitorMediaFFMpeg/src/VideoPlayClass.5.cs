@@ -272,13 +272,12 @@ namespace Zenvitor.Media.FFMpeg
                         }
                         else
                         {
-                            // When bavs is off, completion fires 1 s before the full duration. The
-                            // finish flag ensures TASK_FINISH is sent only once.
-                            if (cur_Time >= 0 && cur_Time < total_time - 1)
+                            // The finish flag ensures TASK_FINISH is sent only once.
+                            if (cur_Time >= 0 && cur_Time < total_time)
                             {
                                 ap(new Progress_EventData { currentTime = cur_Time, duration = total_time }, null);
                             }
-                            else if (cur_Time >= total_time - 1 && !finish)
+                            else if (cur_Time >= total_time && !finish)
                             {
                                 ap(new Progress_EventData { currentTime = total_time, duration = total_time, taskstate = Taskstate.TASK_FINISH }, null);
                                 if (bpause_after_finish)
