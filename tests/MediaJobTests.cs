@@ -71,11 +71,23 @@ namespace Zenvitor.Tests
                 player.step_to_next_frame();
                 Thread.Sleep(500);
                 Assert.InRange(Difference(Grab(box), shown), 0.05, 255);
+                // Seeks while paused show the picture sought to (2 s and 6 s are key frames).
+                foreach (double at in new[] { 0.25, 0.75, 0.25, 0.75 })
+                {
+                    player.Seek_Bar(at);
+                    Thread.Sleep(500);
+                    Assert.InRange(Difference(Grab(box), Frame(clip, at * 8, shown.Size)), 0, 15);
+                }
 
                 Assert.Equal(0, player.Play());
                 ProgramHost.Assert(() => time > held + 0.5);
                 player.Seek_Bar(0.5);
                 ProgramHost.Assert(() => time >= 4 && time < 5);
+                // A step of 2 s lands on the key frame after its target, short of the end.
+                player.forward_backward_video(2);
+                ProgramHost.Assert(() => time >= 5.9);
+                Thread.Sleep(200);
+                Assert.InRange(time, 5.9, 7.9);
 
                 player.audio_volume(0);
                 long loud = new FileInfo(sound).Length;

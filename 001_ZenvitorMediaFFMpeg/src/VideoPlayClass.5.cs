@@ -31,7 +31,7 @@ namespace Zenvitor.Media.FFMpeg
                 // Resets to the default refresh period. video_refresh can only shorten this
                 // through FFMIN, never lengthen it.
                 remaining_time = REFRESH_RATE;
-                if (is1.show_mode != ShowMode.SHOW_MODE_NONE)
+                if (is1.show_mode != ShowMode.SHOW_MODE_NONE && is1.abort_request == 0)
                 {
                     video_refresh(IntPtr.Zero, ref remaining_time);
                 }
@@ -218,7 +218,7 @@ namespace Zenvitor.Media.FFMpeg
                         video_display(is1);
                     }
                     //如果没有暂停，更新下frameinfo信息，从pictq里面找到一个要播放的帧，
-                    if (is1.paused == 0)
+                    if (!paused_frame)
                     {
                         //pictq_next_picture用来取下一帧
                         pictq_next_picture(is1);
@@ -272,13 +272,12 @@ namespace Zenvitor.Media.FFMpeg
                         }
                         else
                         {
-                            // When bavs is off, completion fires 1 s before the full duration. The
-                            // finish flag ensures TASK_FINISH is sent only once.
-                            if (cur_Time >= 0 && cur_Time < total_time - 1)
+                            // The finish flag ensures TASK_FINISH is sent only once.
+                            if (cur_Time >= 0 && cur_Time < total_time)
                             {
                                 ap(new Progress_EventData { currentTime = cur_Time, duration = total_time }, null);
                             }
-                            else if (cur_Time >= total_time - 1 && !finish)
+                            else if (cur_Time >= total_time && !finish)
                             {
                                 ap(new Progress_EventData { currentTime = total_time, duration = total_time, taskstate = Taskstate.TASK_FINISH }, null);
                                 if (bpause_after_finish)
