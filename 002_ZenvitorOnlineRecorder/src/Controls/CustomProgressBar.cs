@@ -49,8 +49,16 @@ namespace Zenvitor.OnlineRecorder.Controls
                 {
                     this.value = v;
                     Invalidate();
+                    OnValueChanged();
                 }
             }
+        }
+
+        /// <summary>
+        /// Called after Value has changed.
+        /// </summary>
+        protected virtual void OnValueChanged()
+        {
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -10,55 +9,21 @@ namespace Zenvitor.OnlineRecorder.Controls
     /// Horizontal volume slider: a bar filled from the left up to Value, with a round thumb that
     /// the user drags or clicks to a place. ValueChanged is raised whenever Value changes.
     /// </summary>
-    public class VolumeHCtrl : Control
+    public class VolumeHCtrl : CustomProgressBar
     {
         private static readonly Color backBarColor = Color.FromArgb(204, 204, 204);
         private static readonly Color foreBarColor = Color.FromArgb(12, 145, 212);
 
-        private long minimum;
-        private long maximum = 100;
-        private long value;
         private bool dragging;
 
         public VolumeHCtrl()
         {
-            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
-                ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            SetStyle(ControlStyles.Selectable, false);
             Cursor = Cursors.Hand;
         }
 
-        [DefaultValue(0L)]
-        public long Minimum
+        protected override void OnValueChanged()
         {
-            get { return minimum; }
-            set { minimum = value; Invalidate(); }
-        }
-
-        [DefaultValue(100L)]
-        public long Maximum
-        {
-            get { return maximum; }
-            set { maximum = value; Invalidate(); }
-        }
-
-        /// <summary>
-        /// Kept between Minimum and Maximum: values outside are clamped.
-        /// </summary>
-        [DefaultValue(0L)]
-        public long Value
-        {
-            get { return value; }
-            set
-            {
-                long v = value < minimum ? minimum : value > maximum ? maximum : value;
-                if (this.value != v)
-                {
-                    this.value = v;
-                    Invalidate();
-                    ValueChanged?.Invoke(this, EventArgs.Empty);
-                }
-            }
+            ValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public event EventHandler ValueChanged;
@@ -71,25 +36,23 @@ namespace Zenvitor.OnlineRecorder.Controls
         private int ValueToX(long v)
         {
             int span = Math.Max(1, Width - ThumbSize);
-            return maximum > minimum ? (int)((v - minimum) * span / (maximum - minimum)) + ThumbSize / 2 : ThumbSize / 2;
+            return Maximum > Minimum ? (int)((v - Minimum) * span / (Maximum - Minimum)) + ThumbSize / 2 : ThumbSize / 2;
         }
 
         private long XToValue(int x)
         {
             int span = Math.Max(1, Width - ThumbSize);
             double fraction = Math.Max(0, Math.Min(1, (x - ThumbSize / 2) / (double)span));
-            return minimum + (long)Math.Round(fraction * (maximum - minimum));
+            return Minimum + (long)Math.Round(fraction * (Maximum - Minimum));
         }
 
-        protected override void OnPaint(PaintEventArgs e)
+        protected override void PaintCustomly(Graphics g)
         {
-            base.OnPaint(e);
-            Graphics g = e.Graphics;
             g.SmoothingMode = SmoothingMode.AntiAlias;
 
             int barHeight = Math.Max(2, Height / 6);
             int barTop = (Height - barHeight) / 2;
-            int x = ValueToX(value);
+            int x = ValueToX(Value);
             using (Brush back = new SolidBrush(Enabled ? backBarColor : Color.FromArgb(230, 230, 230)))
             {
                 g.FillRectangle(back, new Rectangle(ThumbSize / 2, barTop, Math.Max(0, Width - ThumbSize), barHeight));
