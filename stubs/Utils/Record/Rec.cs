@@ -343,18 +343,21 @@ namespace Zenvitor.Utils.Record
                 }
                 EndSession();
                 Raise(onStopped, h => h(Id, stopType, OutputFile));
-                if (stopType == enumRecStopType.Normal && !Writer.Finish())
+                if (stopType == enumRecStopType.Normal)
                 {
+                    bool finished = Writer.Finish();
                     Writer.Dispose();
-                    log.Error("ffmpeg could not finish the recording: " + Writer.ErrorText);
-                    Raise(onError, h => h(Id, enumErrorCode.Unknown, Writer.ErrorText));
-                    return;
+                    if (!finished)
+                    {
+                        log.Error("ffmpeg could not finish the recording: " + Writer.ErrorText);
+                        Raise(onError, h => h(Id, enumErrorCode.Unknown, Writer.ErrorText));
+                        return;
+                    }
                 }
 
                 log.InfoFormat("Recording {0} ({1}) after {2} ms: {3}.", stopType, Id, recorded, OutputFile);
                 if (stopType == enumRecStopType.Normal)
                 {
-                    Writer.Dispose();
                     Raise(onProcessing, h => h(Id, 100, OutputFile, null, OutputFile));
                     Raise(onCompleted, h => h(Id, new MediaInfo(OutputFile)));
                 }
