@@ -18,27 +18,9 @@ namespace Zenvitor.Tests
     /// </summary>
     public class OptionsAndPromptsTests
     {
-        static T WaitOpen<T>(Func<T, bool> match = null) where T : Form
-        {
-            ProgramHost.Assert(() => ProgramHost.Open(match) != null && ProgramHost.Ui(() => ProgramHost.Open(match).Visible));
-            return ProgramHost.Open(match);
-        }
-
         static void WaitClosed<T>() where T : Form
         {
             ProgramHost.Assert(() => ProgramHost.Open<T>() == null);
-        }
-
-        /// <summary>Answers the open message box with one of its buttons; returns its text.</summary>
-        static string Answer(DialogResult result)
-        {
-            MessageBoxForm box = WaitOpen<MessageBoxForm>();
-            return ProgramHost.Ui(() =>
-            {
-                string text = Field<Label>(box, "lblText").Text;
-                Field<FlowLayoutPanel>(box, "pnlButtons").Controls.OfType<Button>().First(b => b.DialogResult == result).PerformClick();
-                return text;
-            });
         }
 
         /// <summary>Closes what a failed test may have left open of these form types.</summary>
@@ -220,7 +202,7 @@ namespace Zenvitor.Tests
         }
 
         [Fact]
-        public void TheAccountRemindersOfferOnlySigningUpWhichIsNotAvailableSoTheFreeLimitsStay()
+        public void TheAccountRemindersOfferSigningInAndTheFreeLimitsStay()
         {
             ProgramHost.Start();
             try
@@ -230,7 +212,7 @@ namespace Zenvitor.Tests
                 var reminder = WaitOpen<LoginReminderFormNew>();
                 ProgramHost.Assert(() => ProgramHost.Ui(() => Field<CustomButton>(reminder, "btnRegister").Visible && Field<Label>(reminder, "lblLogin").Visible));
                 Click(reminder, "btnRegister", later: true);
-                Assert.Contains("not available", Answer(DialogResult.OK));
+                Assert.Contains("Sign in as the local user", Answer(DialogResult.Cancel));
                 WaitClosed<LoginReminderFormNew>();
 
                 // The sign-up tip: "next time" and "sign up" both end it, telling which was chosen.
@@ -240,7 +222,7 @@ namespace Zenvitor.Tests
                     AppMainForm.Instance.BeginInvoke((Action)(() => tip.ShowDialog(AppMainForm.Instance)));
                     WaitOpen<SignUpTipForm>();
                     Click(tip, choice, later: true);
-                    if (choice == "btnSignUp") Answer(DialogResult.OK);
+                    if (choice == "btnSignUp") Answer(DialogResult.Cancel);
                     WaitClosed<SignUpTipForm>();
                     Assert.Equal(choice == "btnSignUp" ? SignUpTipForm.Act.SignUp : SignUpTipForm.Act.NextTime, ProgramHost.Ui(() => tip.SelectedAct));
                     ProgramHost.Ui(() => tip.Dispose());

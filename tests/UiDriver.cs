@@ -73,5 +73,23 @@ namespace Zenvitor.Tests
         {
             Click(form, control, true);
         }
+
+        public static T WaitOpen<T>(Func<T, bool> match = null) where T : Form
+        {
+            ProgramHost.Assert(() => ProgramHost.Open(match) != null && ProgramHost.Ui(() => ProgramHost.Open(match).Visible));
+            return ProgramHost.Open(match);
+        }
+
+        /// <summary>Answers the open message box with one of its buttons; returns its text.</summary>
+        public static string Answer(DialogResult result)
+        {
+            MessageBoxForm box = WaitOpen<MessageBoxForm>();
+            return ProgramHost.Ui(() =>
+            {
+                string text = Field<Label>(box, "lblText").Text;
+                Field<FlowLayoutPanel>(box, "pnlButtons").Controls.OfType<Button>().First(b => b.DialogResult == result).PerformClick();
+                return text;
+            });
+        }
     }
 }

@@ -69,31 +69,35 @@ namespace Zenvitor.Tests
                 AppConfig.ShowPlayerTipMask2 = tip2;
             });
             typeof(Program).GetProperty("VideoEditorPath").SetValue(null, "");
+            typeof(Account).GetField("signedInUser", Any).SetValue(null, null);
             ShowmoreUploader.UploadFolder = null;
             Environment.SetEnvironmentVariable("PATH", path);
         }
 
         [Fact]
-        public void TheCloudButtonAsksToSignInAndUploadsNothingWithoutAnAccount()
+        public void TheCloudButtonAsksToSignInAndUploadsNothingWhenItIsDeclined()
         {
             VideoPlayForm player = OpenPlayer(Media.Clip());
             BeginClick(player, "btnVideoToClound");
             // "Learn more" of the cloud tip has no address to open here.
             ProgramHost.Ui(() => Call(Field<UploadToCloudToolTipForm>(player, "uploadToCloudToolTipForm"), "lnkMore_LinkClicked", null, null));
-            MessageBoxForm message = null;
-            ProgramHost.Assert(() => (message = ProgramHost.Open<MessageBoxForm>()) != null);
-            ProgramHost.Ui(() => message.Close());
+            Assert.Contains("Sign in as the local user " + Environment.UserName, Answer(DialogResult.Cancel));
             Thread.Sleep(500);
+            Assert.False(ProgramHost.Ui(() => Account.IsLogined));
             Assert.Null(ProgramHost.Open<VideoUploadingForm>());
             Assert.False(Directory.Exists(cloud));
             Assert.Empty(Opened());
         }
 
         [Fact]
-        public void TheUploadDialogCopiesTheVideoSavesItsDetailsAndOffersItsLink()
+        public void SignedInTheCloudButtonUploadsACopySavesItsDetailsAndOffersItsLink()
         {
             string clip = Media.Clip();
-            VideoUploadingForm upload = BeginUpload(clip);
+            VideoPlayForm player = OpenPlayer(clip);
+            BeginClick(player, "btnVideoToClound");
+            Answer(DialogResult.OK);
+            VideoUploadingForm upload = WaitOpen<VideoUploadingForm>();
+            Assert.Equal(Environment.UserName, ProgramHost.Ui(() => Account.Uid));
             ProgramHost.Assert(() => ProgramHost.Ui(() => Field<object>(upload, "state").ToString()) == "Finished");
             string copy = Path.Combine(cloud, "clip.mp4");
             Assert.Equal(File.ReadAllBytes(clip), File.ReadAllBytes(copy));
@@ -116,12 +120,11 @@ namespace Zenvitor.Tests
             Assert.Contains("Title: My demo", File.ReadAllText(copy + ".info.txt"));
             Assert.Contains("Permission: Password", File.ReadAllText(copy + ".info.txt"));
 
-            // Preview opens the copy's address; Manage builds the manager's address from it.
-            Click(success, "lblPreview");
+            // Preview opens the copy's address; Manage has no product address to open here.
             Click(success, "lblManage");
-            ProgramHost.Assert(() => Opened().Length == 2);
-            Assert.Contains(new Uri(copy).AbsoluteUri + "?uid=", Opened());
-            Assert.Contains(Opened(), a => a.EndsWith("user/upload/?uid="));
+            Click(success, "lblPreview");
+            ProgramHost.Assert(() => Opened().Length == 1);
+            Assert.Equal(new Uri(copy).AbsoluteUri + "?uid=", Opened()[0]);
             Click(success, "btnClose");
             ProgramHost.Assert(() => ProgramHost.Open<VideoUploadSuccessForm>() == null && ProgramHost.Open<VideoUploadingForm>() == null);
         }
@@ -257,21 +260,15 @@ namespace Zenvitor.Tests
         }
 
         /// <summary>
-        /// Opens the upload dialog as ShowVideoUploadingForm does for a signed-in user (nobody can
-        /// sign in here): modal over the program's main form.
+        /// Signs in through the account window, then opens the upload dialog as the saved form's
+        /// cloud label does, modal over the program's main form.
         /// </summary>
         static VideoUploadingForm BeginUpload(string file)
         {
-            ConstructorInfo ctor = typeof(VideoUploadingForm).GetConstructor(Any, null, new[] { typeof(string), typeof(Form), typeof(bool) }, null);
-            ProgramHost.Start().BeginInvoke((Action)(() =>
-            {
-                var frm = (VideoUploadingForm)ctor.Invoke(new object[] { file, AppMainForm.Instance, false });
-                frm.StartPosition = FormStartPosition.CenterScreen;
-                frm.ShowDialog();
-            }));
-            VideoUploadingForm upload = null;
-            ProgramHost.Assert(() => (upload = ProgramHost.Open<VideoUploadingForm>()) != null);
-            return upload;
+            ProgramHost.Start().BeginInvoke((Action)(() => Account.DisplayAccount()));
+            Answer(DialogResult.OK);
+            ProgramHost.Start().BeginInvoke((Action)(() => ShowMoreUploadForm.ShowUploadVideo(AppMainForm.Instance, file)));
+            return WaitOpen<VideoUploadingForm>();
         }
 
         static void Drag(PlayerProgressBar bar, double fromPercent, double toPercent)

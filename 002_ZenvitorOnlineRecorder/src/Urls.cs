@@ -24,7 +24,7 @@ namespace Zenvitor.OnlineRecorder
         public static string ShowMoreAbout { get { return ProductPageWidthSlash == "" ? "" : ProductPageWidthSlash + "about"; } }
 
         // No trailing slash: callers append "/" and the query.
-        public static string ShowMoreUploadManager { get { return ProductPageWidthSlash + "user/upload"; } }
+        public static string ShowMoreUploadManager { get { return ProductPageWidthSlash == "" ? "" : ProductPageWidthSlash + "user/upload"; } }
 
         private static string AddVersionAppType(string str)
         {

@@ -119,10 +119,11 @@ namespace Zenvitor.OnlineRecorder
         /// <summary>
         /// PlayUrl must contain "?uid", or IndexOf gives -1 and Substring throws. The query from
         /// "?uid" onward is appended. For example, "watch?uid=7" gives the manager URL plus
-        /// "/?uid=7".
+        /// "/?uid=7". Without a manager address there is nothing to open, and "" is returned.
         /// </summary>
         private string GetUploadManagerUrl(string showMoreUploadManager)
         {
+            if (showMoreUploadManager == "") return "";
             const string uidKey = "?uid";
             var indexNumber = PlayUrl.IndexOf(uidKey);
             return showMoreUploadManager + "/" + PlayUrl.Substring(indexNumber, PlayUrl.Length - indexNumber);

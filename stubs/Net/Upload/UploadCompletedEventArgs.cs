@@ -11,7 +11,8 @@ namespace Zenvitor.Net.Upload
             Error = error;
             VideoUrl = ShareUrl = videoUrl;
             // The service's play address carries the uploader's query, which the program reads
-            // to build the upload manager's address; nobody is signed in here, so it is empty.
+            // to build the upload manager's address; the stand-in is not told who uploads, so it
+            // is empty.
             PlayUrl = videoUrl == null ? null : videoUrl + "?uid=";
         }
 
