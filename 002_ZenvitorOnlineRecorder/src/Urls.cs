@@ -17,14 +17,14 @@ namespace Zenvitor.OnlineRecorder
 
         public static string PurchaseWithLogin { get { return CommProductInfo.GetUrlWithLoginInfo(Purchase, Account.Uid, Account.UserToken); } }
 
-        public static string RecCloudAbout { get { return ProductPageWidthSlash == "" ? "" : ProductPageWidthSlash + "about"; } }
+        public static string RecCloudAbout { get { return OnProductPage("about"); } }
 
         public static string RecCloudUpload { get { return ProductPageWidthSlash + "user/upload/"; } }
 
-        public static string ShowMoreAbout { get { return ProductPageWidthSlash == "" ? "" : ProductPageWidthSlash + "about"; } }
+        public static string ShowMoreAbout { get { return OnProductPage("about"); } }
 
         // No trailing slash: callers append "/" and the query.
-        public static string ShowMoreUploadManager { get { return ProductPageWidthSlash == "" ? "" : ProductPageWidthSlash + "user/upload"; } }
+        public static string ShowMoreUploadManager { get { return OnProductPage("user/upload"); } }
 
         private static string AddVersionAppType(string str)
         {
@@ -49,6 +49,16 @@ namespace Zenvitor.OnlineRecorder
                 else
                     return string.Format("{0}?apptype={1}&v={2}", str, AppConfig.AppType, App.ShortVersion);
             }
+        }
+
+        /// <summary>
+        /// A page under the product's address, e.g. "about"; "" when the product has no address,
+        /// so that nothing is opened.
+        /// </summary>
+        private static string OnProductPage(string relativePath)
+        {
+            string page = ProductPageWidthSlash;
+            return page == "" ? "" : page + relativePath;
         }
 
         /// <summary>
