@@ -265,9 +265,12 @@ namespace Zenvitor.Tests
         /// </summary>
         static VideoUploadingForm BeginUpload(string file)
         {
-            ProgramHost.Start().BeginInvoke((Action)(() => Account.DisplayAccount()));
+            ProgramHost.Start().BeginInvoke((Action)(() =>
+            {
+                Account.DisplayAccount();
+                ShowMoreUploadForm.ShowUploadVideo(AppMainForm.Instance, file);
+            }));
             Answer(DialogResult.OK);
-            ProgramHost.Start().BeginInvoke((Action)(() => ShowMoreUploadForm.ShowUploadVideo(AppMainForm.Instance, file)));
             return WaitOpen<VideoUploadingForm>();
         }
 
