@@ -469,6 +469,7 @@ namespace Zenvitor.Media.FFMpeg
                         // marks it with -1.
                         for (i = 0; i < num_rects; ++i)
                         {
+                            min = int.MaxValue;
                             for (int j = 0; j < num_rects; j++)
                             {
                                 if (s_y[j] != -1 && s_y[j] < min)
@@ -3934,9 +3935,9 @@ namespace Zenvitor.Media.FFMpeg
                     HWAccel pHWaccel;
                     int hwaccel_index;
                     get_hwaccel(p, out hwaccel_index);
-                    pHWaccel = FFmpegOption.hwaccels[hwaccel_index];
                     if (hwaccel_index >= 0)
                     {
+                        pHWaccel = FFmpegOption.hwaccels[hwaccel_index];
                         if ((int)ist.active_hwaccel_id == 0 || ist.active_hwaccel_id == pHWaccel.id)
                         {
                             if (ist.hwaccel_id == HWAccelID.HWACCEL_AUTO || ist.hwaccel_id == pHWaccel.id)
