@@ -7,6 +7,9 @@ namespace Zenvitor.Media.FFMpeg
 {
     public partial class VideoPlayClass : BaseClass
     {
+        // Holds the interrupt callback delegate so it stays reachable while native code uses it.
+        private object interrupt_cb_holder;
+
         //thread
         private int read_thread(Object arg)
         {
@@ -57,6 +60,7 @@ namespace Zenvitor.Media.FFMpeg
                 // FFmpeg.
                 AVFormatContext ic = (AVFormatContext)Marshal.PtrToStructure(is1.ic, typeof(AVFormatContext));
                 ic.interrupt_callback.callback = this.decode_interrupt_cb;
+                this.interrupt_cb_holder = ic.interrupt_callback.callback;
                 ic.interrupt_callback.opaque = IntPtr.Zero;
                 Marshal.StructureToPtr(ic, is1.ic, true);
                 byte[] filename = Encoding.UTF8.GetBytes(is1.filename);
