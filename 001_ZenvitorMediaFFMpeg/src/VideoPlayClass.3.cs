@@ -471,6 +471,11 @@ namespace Zenvitor.Media.FFMpeg
                                 break;
 
                             }
+                            if (is1.audio_buf1 != IntPtr.Zero)
+                            {
+                                Marshal.FreeHGlobal(is1.audio_buf1);
+                                is1.audio_buf1 = IntPtr.Zero;
+                            }
                             is1.audio_buf1 = Marshal.AllocHGlobal(out_size);
                             if (is1.audio_buf1== IntPtr.Zero)
                                 return -12;
