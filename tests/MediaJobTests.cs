@@ -51,6 +51,12 @@ namespace Zenvitor.Tests
             Environment.SetEnvironmentVariable("SDL_DISKAUDIOFILE", sound);
             try
             {
+                // A task whose file is missing fails and leaves the player free for the next file.
+                Assert.Equal(0, player.Open(box, new ConvertTask { in_file = Media.Out("missing.mp4") }));
+                ProgramHost.Assert(() => closed);
+                Assert.Equal(VideoPlayClass.PlayState.PlayFailed, player.PPlayState);
+                closed = false;
+
                 Assert.Equal(0, ProgramHost.Ui(() => player.Open(box, clip)));
                 player.audio_volume(100);
                 ProgramHost.Assert(() => time > 1);

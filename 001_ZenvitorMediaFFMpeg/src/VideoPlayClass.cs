@@ -465,6 +465,7 @@ namespace Zenvitor.Media.FFMpeg
 
             if (pic == null || task == null || !System.IO.File.Exists(task.in_file))
             {
+                do_exit(null, -1);
                 return -1;
             }
             // Both delegates are kept in fields so the garbage collector cannot collect them while
@@ -533,6 +534,7 @@ namespace Zenvitor.Media.FFMpeg
 
                 if (CMDUtils.parse_options(null, cmdargv.Count, cmdargv, options, opt_input_file, this) == -1)
                 {
+                    do_exit(vstate, -1);
                     return -1;
                 }
 
