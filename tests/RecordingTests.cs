@@ -473,8 +473,15 @@ namespace Zenvitor.Tests
 
                     // Regions below 2x2 keep the current one.
                     AppConfig.RecPreferedRegion = "10,10,1,1";
-                    Send(main, "{\"K\":\"QueryRecStatus\"}");
+                    Send(main, "not json");
                     Assert.Equal(new Rectangle(101, 99, 320, 240), SelectedRegion);
+
+                    // A status query is answered and starts nothing, even with automatic recording on.
+                    AppConfig.RecAutoRecord = true;
+                    Send(main, "{\"K\":\"QueryRecStatus\"}");
+                    AppConfig.RecAutoRecord = false;
+                    Thread.Sleep(1000);
+                    Assert.False(RecordHelper.IsRecording);
 
                     Send(main, "{\"K\":\"StartRecording\"}");
                     Until(enumRecStatus.Playing);
@@ -491,6 +498,7 @@ namespace Zenvitor.Tests
                 finally
                 {
                     AppConfig.LauncherHandle = "";
+                    AppConfig.RecAutoRecord = false;
                     AppConfig.RecPreferedRegion = "";
                     AppConfig.RecShowBoundary = boundary;
                     ProgramHost.Ui(() => red.Close());

@@ -503,7 +503,7 @@ namespace Zenvitor.OnlineRecorder
                         {
                             case "AppExit": //launcher要求退出
                                 DoClose();
-                                break;
+                                return;
                             case "TakeScreenshot": //截图
                                 log.Debug("Notified taking screenshot: " + strData);
                                 ScreenshotHelper.ScreenshotForLauncher(strData);
@@ -530,13 +530,13 @@ namespace Zenvitor.OnlineRecorder
                             case "StopRecording": //启动器停止录制
                                 log.Info("Launcher msg: StopRecording.");
                                 RecordHelper.StopRecording();
-                                break;
+                                return;
                             // The reply goes back through NotifyAgentRecStatus asynchronously, not
                             // as the result of this message.
                             case "QueryRecStatus":
                                 log.Debug("OnQueryRecStatus.");
                                 NotifyAgentRecStatus(RecordHelper.IsRecording);
-                                break;
+                                return;
                         }
                     }
                 }
