@@ -8,6 +8,7 @@ namespace Zenvitor.OnlineRecorder
     {
         public int ShowDelay { get; set; } = 2;
         public int HideDelay { get; set; } = 3;
+        private int hideTicks;
 
         public bool CloseOnHided { get; set; }
         public bool CanMouseOperate { get; set; } // 可否用鼠标操作
@@ -31,6 +32,7 @@ namespace Zenvitor.OnlineRecorder
 
         public void StartHide()
         {
+            this.hideTicks = 0;
             this.hideTimer.Start();
         }
 
@@ -78,6 +80,10 @@ namespace Zenvitor.OnlineRecorder
         {
             // A tick that finds the pointer over the form puts hiding off to a later tick.
             if (CanMouseOperate && Bounds.Contains(MousePosition))
+            {
+                return;
+            }
+            if (++this.hideTicks < this.HideDelay)
             {
                 return;
             }
