@@ -70,7 +70,7 @@ namespace Zenvitor.OnlineRecorder
             if (!string.IsNullOrEmpty(fpinfo.NewFilePath))
             {
                 // Extensions compare case-insensitively, so ".MP4" matches ".mp4".
-                if (Path.GetExtension(this.NewFilePath).ToLower() != Path.GetExtension(fpinfo.NewFilePath).ToLower())
+                if ((Path.GetExtension(this.NewFilePath) ?? string.Empty).ToLower() != Path.GetExtension(fpinfo.NewFilePath).ToLower())
                 {
                     return false;
                 }
