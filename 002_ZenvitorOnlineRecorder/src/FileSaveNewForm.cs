@@ -173,6 +173,10 @@ namespace Zenvitor.OnlineRecorder
 				videoConverter.ConvertStateChanged -= OnConvertStateChanged;
 				videoConverter?.StopConvert();
 				videoConverter = null;
+				if (UserCanceled)
+				{
+					DeleteSavedFile();
+				}
 			}
 		}
 
@@ -245,7 +249,8 @@ namespace Zenvitor.OnlineRecorder
 			// Must be set before the dialog result, so a conversion that completes afterwards
 			// closes with Cancel instead of marking the file saved.
 			UserCanceled = true;
-			// Removes any partial output left by a conversion that is still running.
+			// Removes any output already written; output still being written is removed once the
+			// work stops.
 			DeleteSavedFile();
 			base.DialogResult = DialogResult.Cancel;
 		}
@@ -277,11 +282,11 @@ namespace Zenvitor.OnlineRecorder
 				StartCopy();
 				return;
 			}
-			// -1 means the whole recording. The time is truncated before scaling, so 12.7 becomes
-			// 12000 ms.
+			// -1 means the whole recording. The time is scaled before truncation, so 12.7 becomes
+			// 12700 ms.
 			if (clipDuration == -1)
 			{
-				clipDuration = (long)num * 1000L;
+				clipDuration = (long)(num * 1000.0);
 			}
 			StartConvert();
 		}
@@ -352,6 +357,11 @@ namespace Zenvitor.OnlineRecorder
 				if (!File.Exists(dstFilePath))
 				{
 					File.Copy(srcFilePath, dstFilePath);
+					if (UserCanceled)
+					{
+						DeleteSavedFile();
+						return;
+					}
 					FileDirectoryHelper.SetFileUnHidden(dstFilePath);
 				}
 				Saved = true;
@@ -360,6 +370,7 @@ namespace Zenvitor.OnlineRecorder
 			catch (Exception ex)
 			{
 				log.ErrorFormat("Error while copy file: {0}.", ex.Message);
+				OnVideoConvertError();
 			}
 		}
 
