@@ -268,7 +268,7 @@ namespace Zenvitor.OnlineRecorder
         /// </summary>
         private bool WmNcHitTest(ref Message m)
         {
-            int pos = m.LParam.ToInt32();
+            int pos = unchecked((int)m.LParam.ToInt64());
             Point p = new Point(LOWORD(pos), HIWORD(pos));
 
             // LParam holds screen coordinates, which must be converted before testing client
