@@ -198,7 +198,7 @@ namespace Zenvitor.OnlineRecorder
                 // A full-screen recording leaves no room beside it, so the toolbar is centred
                 // horizontally and placed two thirds of the way down. For example, on a 1920x1080
                 // screen with a 352-wide toolbar the location is (784, 720).
-                this.Location = new Point((screenBounds.Width - this.Width) / 2, screenBounds.Height * 2 / 3);
+                this.Location = new Point(screenBounds.Left + (screenBounds.Width - this.Width) / 2, screenBounds.Top + screenBounds.Height * 2 / 3);
                 return;
             }
 
