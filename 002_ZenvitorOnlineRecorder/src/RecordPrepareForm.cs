@@ -1083,23 +1083,16 @@ namespace Zenvitor.OnlineRecorder
                 cboPreset.SelectedIndex = (cboPreset.Items.Count > FULL_SCREEN_INDEX) ? FULL_SCREEN_INDEX : 0;
                 return;
             }
-            for (int i = 0; i < RecordEnv.PresetRegions.Length; i++)
+            for (int i = FULL_SCREEN_INDEX + 1; i < cboPreset.Items.Count; i++)
             {
-                string item = RecordEnv.PresetRegions[i];
+                string item = cboPreset.Items[i].ToString();
                 if (presetSizes.ContainsKey(item))
                 {
                     if (presetSizes[item] == RelatedRegionSelForm.SelectedRegion.Size)
                     {
-                        // Combo positions are two ahead of PresetRegions because
-                        // RefreshPresetSizes always puts Custom and Full screen first, so
-                        // PresetRegions[0] maps to item 2. The range check keeps SelectedIndex
-                        // inside the list. On a size match with no such item, the current
-                        // selection is kept.
-                        int ri = i + 2;
-                        if (ri >= 0 && ri < cboPreset.Items.Count)
-                        {
-                            cboPreset.SelectedIndex = ri;
-                        }
+                        // The loop walks the combo items after Custom and Full screen, so i is
+                        // the combo position of the matching preset.
+                        cboPreset.SelectedIndex = i;
                         return;
                     }
                 }
