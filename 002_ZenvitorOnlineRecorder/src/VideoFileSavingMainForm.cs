@@ -85,7 +85,7 @@ namespace Zenvitor.OnlineRecorder
         {
             base.OnVideoConvertProcessing(curTime, duration);
 
-            btnStop.Enabled = true;
+            this.SafeBeginInvokeCallback(() => { btnStop.Enabled = !UserCanceled; });
 
             // A zero or negative duration would give an infinite or meaningless percentage, so no
             // update is made.
