@@ -289,14 +289,14 @@ namespace Zenvitor.OnlineRecorder {
 
         private void OnRecStopped(string sessionID, enumRecStopType stopType, string outputFile) {
             this.SafeInvokeCallback(() => {
-                toolBar.DoClose();
+                toolBar?.DoClose();
                 this.Hide();
             });
         }
 
         private void OnRecError(string sessionID, enumErrorCode erroCode, string message) {
             this.SafeInvokeCallback(() => {
-                toolBar.DoClose();
+                toolBar?.DoClose();
                 this.Hide();
             });
         }
