@@ -11,12 +11,4 @@ namespace Zenvitor.Media.FFMpeg
         ENCODER_FINISHED = 1,
         MUXER_FINISHED = 2
     }
-
-    /// <summary>
-    /// Commands sent to a running task.
-    /// </summary>
-    public enum TaskCmd
-    {
-        CMD_PROCESS, CMD_PAUSE, CMD_STOP
-    }
 }
