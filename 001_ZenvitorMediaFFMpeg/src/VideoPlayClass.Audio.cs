@@ -162,8 +162,8 @@ namespace Zenvitor.Media.FFMpeg
                         if (wanted_spec.freq == 0)
                         {
                             Log.E("No more channel combinations to try, audio open failed");
-                            if (ar!=null)
-                                ar(new ErrorData() { error = "audio error!" },null);
+                            if (VideoConvertErrorEvent!=null)
+                                VideoConvertErrorEvent(new ErrorData() { error = "audio error!" },null);
                             return -1;
                         }
                     }
@@ -227,7 +227,7 @@ namespace Zenvitor.Media.FFMpeg
         {
             int wanted_nb_samples = nb_samples;
             /* if not master, then we try to remove or add samples to correct the clock */
-            if (get_master_sync_type(is1) != Clock.AV_SYNC_AUDIO_MASTER)
+            if (get_master_sync_type(is1) != AV_SYNC.AV_SYNC_AUDIO_MASTER)
             {
                 double diff, avg_diff;
                 diff = get_clock(ref is1.audclk) - get_master_clock(is1);

@@ -718,8 +718,8 @@ namespace Zenvitor.Media.FFMpeg
                 if (ret < 0)
                 {
                     Log.E("init_ass_new2 error");
-                    if (ar != null)
-                        ar(new ErrorData() { error = "subtitle error!" }, null);
+                    if (VideoConvertErrorEvent != null)
+                        VideoConvertErrorEvent(new ErrorData() { error = "subtitle error!" }, null);
                 }
             }
             

@@ -239,7 +239,7 @@ namespace Zenvitor.Media.FFMpeg
                 if (timer == 1)
                 {
                     double cur_Time = get_master_clock(is1);
-                    if (!double.IsNaN(cur_Time) && ap != null)
+                    if (!double.IsNaN(cur_Time) && VideoPlayProgressEvent != null)
                     {
                         if (is1.ic == IntPtr.Zero)
                         {
@@ -262,11 +262,11 @@ namespace Zenvitor.Media.FFMpeg
                         {
                             if (cur_Time >= 0 && cur_Time < total_time)
                             {
-                                ap(new Progress_EventData { currentTime = cur_Time, duration = total_time }, null);
+                                VideoPlayProgressEvent(new Progress_EventData { currentTime = cur_Time, duration = total_time }, null);
                             }
                             else if (cur_Time >= total_time && !finish)
                             {
-                                ap(new Progress_EventData { currentTime = total_time, duration = total_time, taskstate = Taskstate.TASK_FINISH }, null);
+                                VideoPlayProgressEvent(new Progress_EventData { currentTime = total_time, duration = total_time, taskstate = Taskstate.TASK_FINISH }, null);
                                 finish = true;
                             }
                         }
@@ -275,11 +275,11 @@ namespace Zenvitor.Media.FFMpeg
                             // The finish flag ensures TASK_FINISH is sent only once.
                             if (cur_Time >= 0 && cur_Time < total_time)
                             {
-                                ap(new Progress_EventData { currentTime = cur_Time, duration = total_time }, null);
+                                VideoPlayProgressEvent(new Progress_EventData { currentTime = cur_Time, duration = total_time }, null);
                             }
                             else if (cur_Time >= total_time && !finish)
                             {
-                                ap(new Progress_EventData { currentTime = total_time, duration = total_time, taskstate = Taskstate.TASK_FINISH }, null);
+                                VideoPlayProgressEvent(new Progress_EventData { currentTime = total_time, duration = total_time, taskstate = Taskstate.TASK_FINISH }, null);
                                 if (bpause_after_finish)
                                     Pause();
                                 finish = true;

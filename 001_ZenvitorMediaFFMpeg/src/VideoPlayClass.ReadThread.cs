@@ -259,8 +259,8 @@ namespace Zenvitor.Media.FFMpeg
                     }
                     // Start-up progress is reported only when the task has a positive duration.
                     // ic.duration is in microseconds; for example, 90000000 gives 90.0 s.
-                    if (this.ap != null && playtask != null && playtask.duration > 0)
-                        this.ap.Invoke(new Progress_EventData() { currentTime = 0.0, duration = ((Double)(ic.duration) / 1000000.0), taskstate = Taskstate.TASK_INIT_FINISH }, null);
+                    if (this.VideoPlayProgressEvent != null && playtask != null && playtask.duration > 0)
+                        this.VideoPlayProgressEvent.Invoke(new Progress_EventData() { currentTime = 0.0, duration = ((Double)(ic.duration) / 1000000.0), taskstate = Taskstate.TASK_INIT_FINISH }, null);
                     bool attach_failed = false;
                     while (true)
                     {
@@ -505,10 +505,10 @@ namespace Zenvitor.Media.FFMpeg
                         AVFormatDll.avformat_close_input(ref is1.ic);
                     if (ret < 0)
                     {
-                        if (this.ap != null && playtask != null)
+                        if (this.VideoPlayProgressEvent != null && playtask != null)
                         {
                             if (playtask.duration > 0)
-                                this.ap.Invoke(new Progress_EventData() { currentTime = 0.0, duration = ((Double)(ic.duration) / 1000000.0), taskstate = Taskstate.TASK_INIT_FINISH }, null);
+                                this.VideoPlayProgressEvent.Invoke(new Progress_EventData() { currentTime = 0.0, duration = ((Double)(ic.duration) / 1000000.0), taskstate = Taskstate.TASK_INIT_FINISH }, null);
                         }
                         this.do_exit(is1, -1);
                     }

@@ -233,7 +233,7 @@ namespace Zenvitor.Media.FFMpeg
         /// never reach the VideoState field. serial and queue_serial still point to the same shared
         /// objects.
         /// </summary>
-        public partial struct Clock
+        public struct Clock
         {
             public double pts;           /* clock base */
             public double pts_drift;     /* clock base minus time at which we updated the clock */

@@ -12,20 +12,6 @@ namespace Zenvitor.Media.FFMpeg
     public partial class VideoPlayClass : BaseClass
     {
         /// <summary>
-        /// Handlers of VideoPlayProgressEvent and VideoConvertErrorEvent, or null when none is
-        /// attached.
-        /// </summary>
-        VideoConvertProgressEventHandler ap
-        {
-            get { return VideoPlayProgressEvent; }
-        }
-
-        VideoConvertErrorEventHandler ar
-        {
-            get { return VideoConvertErrorEvent; }
-        }
-
-        /// <summary>
         /// The picture box handle the SDL window and renderer were made for.
         /// </summary>
         IntPtr sdlscreen_handle = IntPtr.Zero;
@@ -36,14 +22,6 @@ namespace Zenvitor.Media.FFMpeg
         /// The stream whose shutdown is under way; a second do_exit for it does nothing.
         /// </summary>
         VideoState exiting_is = null;
-
-        public partial struct Clock
-        {
-            /// <summary>
-            /// The audio clock as master, for comparing with get_master_sync_type.
-            /// </summary>
-            public const AV_SYNC AV_SYNC_AUDIO_MASTER = AV_SYNC.AV_SYNC_AUDIO_MASTER;
-        }
 
         /// <summary>
         /// Makes the SDL window over the picture box and its renderer (once per picture box), and
