@@ -192,7 +192,7 @@ namespace Zenvitor.OnlineRecorder
 			}
 		}
 
-		protected virtual void OnVideoConvertProcessing(long arg1, long arg2)
+		protected virtual void OnVideoConvertProcessing(long curTime, long duration)
 		{
 		}
 
@@ -274,7 +274,7 @@ namespace Zenvitor.OnlineRecorder
 		{
 			// Blocks this worker thread until GetClipTime reports a nonzero time. It must be
 			// assigned, or this never returns.
-			double num = MakeSureGetRightClipTime();
+			double clipTime = MakeSureGetRightClipTime();
 			// A plain copy is used only for an untrimmed clip, meaning start 0 and a negative
 			// duration, with no watermark. Anything else is converted.
 			if (clipStartTime == 0L && clipDuration < 0 && !addWatermark)
@@ -286,7 +286,7 @@ namespace Zenvitor.OnlineRecorder
 			// 12700 ms.
 			if (clipDuration == -1)
 			{
-				clipDuration = (long)(num * 1000.0);
+				clipDuration = (long)(clipTime * 1000.0);
 			}
 			StartConvert();
 		}
@@ -314,24 +314,20 @@ namespace Zenvitor.OnlineRecorder
 			picSave.Location = new Point((base.Width - picSave.Width) / 2, DpiHelper.GetScaledValue(78, ScaleXY.Y));
 			lblPromt.Text = LangEx.Get("FinishVideoSave");
 			lblPromt.Location = new Point((base.Width - lblPromt.Width) / 2, DpiHelper.GetScaledValue(20, ScaleXY.Y) + picSave.Bottom);
-			int num = Math.Max(lblPreview.Width, lblOpenFolder.Width);
+			int widestLabel = Math.Max(lblPreview.Width, lblOpenFolder.Width);
 			if (IsShowUpload)
 			{
-				num = Math.Max(num, lblUpload.Width);
+				widestLabel = Math.Max(widestLabel, lblUpload.Width);
 			}
-			ImageLabel imageLabel = lblUpload;
 			// All option labels share one left edge, centred on the widest label that will be
 			// visible.
-			int num2 = (lblOpenFolder.Left = (lblPreview.Left = (base.Width - num) / 2));
-			imageLabel.Left = num2;
+			lblUpload.Left = lblOpenFolder.Left = lblPreview.Left = (base.Width - widestLabel) / 2;
 			lblUpload.Top = lblPromt.Bottom + DpiHelper.GetScaledValue(50, ScaleXY.Y);
 			// With upload shown, it takes the top slot and preview moves below it.
 			lblPreview.Top = (IsShowUpload ? (lblUpload.Bottom + DpiHelper.GetScaledValue(20, ScaleXY.Y)) : (lblPromt.Bottom + DpiHelper.GetScaledValue(50, ScaleXY.Y)));
 			lblOpenFolder.Top = lblPreview.Bottom + DpiHelper.GetScaledValue(20, ScaleXY.Y);
 			lblUpload.Visible = IsShowUpload;
-			CustomButton customButton = btnClose;
-			bool flag2 = (lblOpenFolder.Visible = (lblPreview.Visible = true));
-			customButton.Visible = flag2;
+			btnClose.Visible = lblOpenFolder.Visible = lblPreview.Visible = true;
 			ResumeLayout();
 		}
 
@@ -439,12 +435,12 @@ namespace Zenvitor.OnlineRecorder
 			}
 		}
 
-		private void OnConvertTick(long arg1, long arg2)
+		private void OnConvertTick(long curTime, long duration)
 		{
 			// Progress is forwarded only when the total is positive.
-			if (arg2 > 0)
+			if (duration > 0)
 			{
-				OnVideoConvertProcessing(arg1, arg2);
+				OnVideoConvertProcessing(curTime, duration);
 			}
 		}
 
@@ -527,9 +523,7 @@ namespace Zenvitor.OnlineRecorder
 			lblUpload.SetImages(ResMgr.Table.Upload, ResMgr.Table.Uploadhover, ResMgr.Table.Uploaddown);
 			lblPreview.SetImages(ResMgr.Table.ViewVideo, ResMgr.Table.ViewVideohover, ResMgr.Table.ViewVideodown);
 			lblOpenFolder.SetImages(ResMgr.Table.OpenFolder, ResMgr.Table.OpenFolderhover, ResMgr.Table.OpenFolderdown);
-			ImageLabel imageLabel = lblUpload;
-			Size imageSize = (lblOpenFolder.ImageSize = (lblPreview.ImageSize = DpiHelper.GetScaledSize(28, 28)));
-			imageLabel.ImageSize = imageSize;
+			lblUpload.ImageSize = lblOpenFolder.ImageSize = lblPreview.ImageSize = DpiHelper.GetScaledSize(28, 28);
 		}
 
 		private void UpdateLayout()
