@@ -444,7 +444,7 @@ namespace Zenvitor.Media.FFMpeg
             SDL.SDL_LockMutex(is1.pictq_mutex);
             // The picture queue holds three slots. The writer blocks until the renderer frees one
             // or the queue is aborted.
-            while (is1.pictq_size >= 3 &&
+            while (is1.pictq_size >= VIDEO_PICTURE_QUEUE_SIZE &&
                    is1.videoq.abort_request==0)
             {
                 SDL.SDL_CondWait(is1.pictq_cond, is1.pictq_mutex);
@@ -473,7 +473,7 @@ namespace Zenvitor.Media.FFMpeg
 
                 /* the allocation must be done in the main thread to avoid
                    locking problems. */
-                evt.type = SDL.SDL_EventType.SDL_USEREVENT;
+                evt.type = FF_ALLOC_EVENT;
                 evt.user.data1 = IntPtr.Zero;
 
                 SDL.SDL_PushEvent(ref evt);
@@ -486,7 +486,7 @@ namespace Zenvitor.Media.FFMpeg
                 // On abort, if the allocation event was already taken by the main thread, wait for
                 // it to finish, because that thread still touches vp.
                 if (is1.videoq.abort_request != 0 &&
-                SDL.SDL_PeepEvents(ref evt, 1, SDL.SDL_eventaction.SDL_GETEVENT, SDL.SDL_EventType.SDL_USEREVENT, SDL.SDL_EventType.SDL_USEREVENT) != 1)
+                SDL.SDL_PeepEvents(ref evt, 1, SDL.SDL_eventaction.SDL_GETEVENT, FF_ALLOC_EVENT, FF_ALLOC_EVENT) != 1)
                 {
                     while (vp.allocated==0 && is1.abort_request==0)
                     {
@@ -513,7 +513,7 @@ namespace Zenvitor.Media.FFMpeg
 
                 // Ring index over the three slots; the size is bumped under the mutex only after
                 // the slot is filled.
-                if (++is1.pictq_windex == 3)
+                if (++is1.pictq_windex == VIDEO_PICTURE_QUEUE_SIZE)
                     is1.pictq_windex = 0;
 
                 SDL.SDL_LockMutex(is1.pictq_mutex);
@@ -860,7 +860,7 @@ namespace Zenvitor.Media.FFMpeg
                 SDL.SDL_LockMutex(is1.subpq_mutex);
                 // The subtitle queue holds six slots, with the same blocking rule as the picture
                 // queue.
-                while (is1.subpq_size >= 6 &&
+                while (is1.subpq_size >= SUBPICTURE_QUEUE_SIZE &&
                        is1.subtitleq.abort_request==0)
                 {
                     SDL.SDL_CondWait(is1.subpq_cond, is1.subpq_mutex);
@@ -910,7 +910,7 @@ namespace Zenvitor.Media.FFMpeg
                         }
                     }
 
-                    if ((is1.subpq_windex = is1.subpq_windex + 1) == 6 )
+                    if ((is1.subpq_windex = is1.subpq_windex + 1) == SUBPICTURE_QUEUE_SIZE)
                         is1.subpq_windex = 0;
 
                     SDL.SDL_LockMutex(is1.subpq_mutex);

@@ -79,7 +79,7 @@ namespace Zenvitor.Media.FFMpeg
                     VideoPicture vp = is1.pictq[is1.pictq_rindex];
                     // The shown frame sits at rindex + rindex_shown in a 3-slot ring. The next
                     // candidate is at rindex.
-                    VideoPicture lastvp = is1.pictq[((is1.pictq_rindex + is1.pictq_rindex_shown) % 3)];
+                    VideoPicture lastvp = is1.pictq[((is1.pictq_rindex + is1.pictq_rindex_shown) % VIDEO_PICTURE_QUEUE_SIZE)];
                     // A serial mismatch means the frame comes from before a seek or flush. It is
                     // discarded without timing, and the position is reset to -1.
                     if (lastvp.serial != is1.videoq.serial.Serial)
@@ -147,7 +147,7 @@ namespace Zenvitor.Media.FFMpeg
                             break;
                         }
                         //判断如果丢帧已打开且now>frametimer+duration,判断下一帧serial是否和当前一致
-                        VideoPicture nextvp = is1.pictq[(is1.pictq_rindex + is1.pictq_rindex_shown + 1) % 3];
+                        VideoPicture nextvp = is1.pictq[(is1.pictq_rindex + is1.pictq_rindex_shown + 1) % VIDEO_PICTURE_QUEUE_SIZE];
                         double duration = vp_duration(is1, lastvp, nextvp);
                         // Drops the frame when the following frame is also already late. This
                         // applies when not single-stepping and framedrop is on (positive, or
@@ -182,7 +182,7 @@ namespace Zenvitor.Media.FFMpeg
                             SubPicture sp2;
                             if (is1.subpq_size > 1)
                             {
-                                sp2 = is1.subpq[((is1.subpq_rindex + 1) % 6)];
+                                sp2 = is1.subpq[((is1.subpq_rindex + 1) % SUBPICTURE_QUEUE_SIZE)];
                             }
                             else
                             {
@@ -201,7 +201,7 @@ namespace Zenvitor.Media.FFMpeg
                                 }
                                 // subpq is a 6-slot ring. The size is decremented and signalled
                                 // under the mutex so a waiting producer can refill it.
-                                if (++is1.subpq_rindex == 6)
+                                if (++is1.subpq_rindex == SUBPICTURE_QUEUE_SIZE)
                                     is1.subpq_rindex = 0;
                                 SDL.SDL_LockMutex(is1.subpq_mutex);
                                 is1.subpq_size--;
@@ -305,7 +305,7 @@ namespace Zenvitor.Media.FFMpeg
         private void video_image_display(VideoState is1)
         {
             play_image = true;
-            VideoPicture vp = is1.pictq[(is1.pictq_rindex + is1.pictq_rindex_shown) % 3];
+            VideoPicture vp = is1.pictq[(is1.pictq_rindex + is1.pictq_rindex_shown) % VIDEO_PICTURE_QUEUE_SIZE];
             SDL.SDL_Rect rect = new SDL.SDL_Rect();
             int result = -1;
             if (vp.bmp != IntPtr.Zero)

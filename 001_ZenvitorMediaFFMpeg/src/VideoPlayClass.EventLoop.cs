@@ -201,7 +201,7 @@ namespace Zenvitor.Media.FFMpeg
                 }
                 switch (sdl_event.type)
                 {
-                    case SDL.SDL_EventType.SDL_USEREVENT:
+                    case FF_ALLOC_EVENT:
                         {
                             // Picture allocation has to happen on this thread. The event's data1
                             // was allocated with av_malloc by the sender and is freed here after
@@ -210,11 +210,11 @@ namespace Zenvitor.Media.FFMpeg
                             AVUtil.av_free(sdl_event.user.data1);
                             break;
                         }
-                    case SDL.SDL_EventType.SDL_USEREVENT + 2:
+                    case FF_QUIT_EVENT:
                         {
                             break;
                         }
-                    case SDL.SDL_EventType.SDL_USEREVENT + 3:
+                    case FF_SEEK_BAR_EVENT:
                         {
                             // 移动进度条
 
@@ -258,7 +258,7 @@ namespace Zenvitor.Media.FFMpeg
                             finish = false;
                             break;
                         }
-                    case SDL.SDL_EventType.SDL_USEREVENT + 4:
+                    case FFPLAY_SET_PARAMETERS:
                         {
                             // 改变参数
 
@@ -1041,7 +1041,7 @@ namespace Zenvitor.Media.FFMpeg
                 // Before SDL is set up, no event is pushed and false is returned. temptask is
                 // stored before the push, so the event handler finds it.
                 SDL.SDL_Event sdlevent=new SDL.SDL_Event();
-                sdlevent.type = SDL.SDL_EventType.SDL_USEREVENT + 4;
+                sdlevent.type = FFPLAY_SET_PARAMETERS;
                 temptask = task;
                 SDL.SDL_PushEvent(ref sdlevent);
             }
@@ -1091,7 +1091,7 @@ namespace Zenvitor.Media.FFMpeg
         public void Seek_Bar(double pos)
         {
             SDL.SDL_Event sdl_event= new SDL.SDL_Event();
-            sdl_event.type = SDL.SDL_EventType.SDL_USEREVENT + 3;
+            sdl_event.type = FF_SEEK_BAR_EVENT;
             this.seek_bar_pos = pos;
             SDL.SDL_PushEvent(ref sdl_event);
         }
