@@ -32,10 +32,10 @@ namespace Zenvitor.Media.FFMpeg
                 refresh_loop_wait_event(cur_stream, ref sdl_event);
 
 
-                double num;
-                AVFormatContext new_value;
-                long pos;
-                long pos1;
+                double pos;
+                AVFormatContext ic;
+                long size;
+                long ts;
                 bool lockTaken;
                 // This first switch handles keys and window events. Each handled case ends in
                 // continue, so only unmatched types and the EXPOSED/MOVED window events fall
@@ -90,7 +90,7 @@ namespace Zenvitor.Media.FFMpeg
                                         {
                                             continue;
                                         }
-                                        new_value = (AVFormatContext)Marshal.PtrToStructure(cur_stream.ic, typeof(AVFormatContext));
+                                        ic = (AVFormatContext)Marshal.PtrToStructure(cur_stream.ic, typeof(AVFormatContext));
                                         // Byte seeking. The start point is the last video byte
                                         // position, else the last audio packet position, else the
                                         // current avio offset (whence 1 = SEEK_CUR).
@@ -98,15 +98,15 @@ namespace Zenvitor.Media.FFMpeg
                                         {
                                             if (cur_stream.video_stream >= 0 && cur_stream.video_current_pos >= (long)0)
                                             {
-                                                num = (double)cur_stream.video_current_pos;
+                                                pos = (double)cur_stream.video_current_pos;
                                             }
                                             else if (cur_stream.audio_stream >= 0 && cur_stream.audio_pkt.pos >= (long)0)
                                             {
-                                                num = cur_stream.audio_pkt.pos;
+                                                pos = cur_stream.audio_pkt.pos;
                                             }
                                             else
                                             {
-                                                num = AVFormatDll.avio_seek(new_value.pb, (long)0, 1);
+                                                pos = AVFormatDll.avio_seek(ic.pb, (long)0, 1);
                                             }
                                             // incr arrives in seconds and is turned into bytes
                                             // here. With no known bit rate it uses 180000 bytes
@@ -115,22 +115,22 @@ namespace Zenvitor.Media.FFMpeg
                                             // 1,000,000 bytes. incr is overwritten in place, so it
                                             // stays in bytes until forward_backward_video sets it
                                             // again.
-                                            if (new_value.bit_rate == 0)
+                                            if (ic.bit_rate == 0)
                                             {
                                                 this.incr *= 180000.0;
                                             }
                                             else
                                             {
-                                                this.incr = this.incr * ((double)new_value.bit_rate / 8);
+                                                this.incr = this.incr * ((double)ic.bit_rate / 8);
                                             }
                                             // The byte target can be negative or past the end.
                                             // stream_seek receives it as given.
-                                            num = num + this.incr;
+                                            pos = pos + this.incr;
 
                                             // 改变进度条
                                             stream_seek(
                                                 cur_stream,
-                                                (long)num,
+                                                (long)pos,
                                                 (long)this.incr,
                                                 1);
 
@@ -142,23 +142,23 @@ namespace Zenvitor.Media.FFMpeg
                                             // NaN while its serial is stale, for example right
                                             // after an earlier seek. In that case the pending
                                             // seek_pos, in microseconds, is used as the base.
-                                            num = this.get_master_clock(cur_stream);
-                                            if (double.IsNaN(num))
+                                            pos = this.get_master_clock(cur_stream);
+                                            if (double.IsNaN(pos))
                                             {
-                                                num = (double)cur_stream.seek_pos / 1000000;
+                                                pos = (double)cur_stream.seek_pos / 1000000;
                                             }
-                                            num = num + this.incr;
+                                            pos = pos + this.incr;
                                             // long.MinValue is FFmpeg's AV_NOPTS_VALUE. Only a
                                             // known start time clamps the target, so seeking back
                                             // never goes before the stream start. Example: a start
                                             // of 1.5 s with a target of 0.2 s gives 1.5 s.
-                                            if (new_value.start_time != long.MinValue && num < (double)new_value.start_time / 1000000)
+                                            if (ic.start_time != long.MinValue && pos < (double)ic.start_time / 1000000)
                                             {
-                                                num = (double)new_value.start_time / 1000000;
+                                                pos = (double)ic.start_time / 1000000;
                                             }
                                             // stream_seek takes microseconds (AV_TIME_BASE).
                                             // Example: 12.5 s becomes 12,500,000.
-                                            stream_seek(cur_stream, (long)(num * 1000000), (long)(this.incr * 1000000), 0);
+                                            stream_seek(cur_stream, (long)(pos * 1000000), (long)(this.incr * 1000000), 0);
 
                                             continue;
                                         }
@@ -227,31 +227,31 @@ namespace Zenvitor.Media.FFMpeg
                             {
                                 continue;
                             }
-                            new_value = (AVFormatContext)Marshal.PtrToStructure(cur_stream.ic, typeof(AVFormatContext));
+                            ic = (AVFormatContext)Marshal.PtrToStructure(cur_stream.ic, typeof(AVFormatContext));
                             cursor_last_shown = AVUtil.av_gettime_relative();
                             // seek_bar_pos is a fraction from 0 to 1. Without a known duration it
                             // is mapped onto the file size in bytes. Example: 0.25 of a
                             // 40,000,000-byte file seeks to byte 10,000,000.
-                            if (seek_by_bytes != 0 || new_value.duration <= (long)0)
+                            if (seek_by_bytes != 0 || ic.duration <= (long)0)
                             {
-                                pos = AVFormatDll.avio_size(new_value.pb);
-                                stream_seek(cur_stream, (long)((double)pos * this.seek_bar_pos), (long)0, 1);
+                                size = AVFormatDll.avio_size(ic.pb);
+                                stream_seek(cur_stream, (long)((double)size * this.seek_bar_pos), (long)0, 1);
                             }
                             else
                             {
                                 // This value is overwritten on the next line. The duration used
                                 // below stays in microseconds.
-                                pos1 = new_value.duration / 1000000;
-                                num = this.seek_bar_pos;
+                                ts = ic.duration / 1000000;
+                                pos = this.seek_bar_pos;
                                 // Example: 0.5 × a 60,000,000 µs duration gives 30,000,000 µs. A
                                 // known start_time is then added, because timestamps do not always
                                 // begin at zero.
-                                pos1 = (long)(num * new_value.duration);
-                                if (new_value.start_time != long.MinValue)
+                                ts = (long)(pos * ic.duration);
+                                if (ic.start_time != long.MinValue)
                                 {
-                                    pos1 = pos1 + new_value.start_time;
+                                    ts = ts + ic.start_time;
                                 }
-                                stream_seek(cur_stream, pos1, (long)0, 0);
+                                stream_seek(cur_stream, ts, (long)0, 0);
                             }
                             // Clears the end-of-playback flag so a stream that had finished can
                             // play again after the seek.
