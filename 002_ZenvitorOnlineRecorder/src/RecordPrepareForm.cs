@@ -990,12 +990,12 @@ namespace Zenvitor.OnlineRecorder
                     }
                 }
             }
-            if (!string.IsNullOrEmpty(youtube480)) cboPreset.Items.Insert(2, youtube480);
+            if (!string.IsNullOrEmpty(youtube480)) cboPreset.Items.Insert(FULL_SCREEN_INDEX + 1, youtube480);
 
             if (cboPreset.Items.Count > 0)
             {
                 // Always true once the two fixed items are in, so the list starts on Custom.
-                cboPreset.SelectedIndex = 0;
+                cboPreset.SelectedIndex = CUSTOM_ITEM_INDEX;
             }
             cboPreset.DropDownWidth = DpiHelper.GetScaledValue(220, ScaleXY.X);
 
@@ -1080,7 +1080,7 @@ namespace Zenvitor.OnlineRecorder
             var fullRect = ScreenHelper.GetCurrentScreenBounds(this);
             if (RelatedRegionSelForm.SelectedRegion == fullRect)
             {
-                cboPreset.SelectedIndex = (cboPreset.Items.Count > FULL_SCREEN_INDEX) ? FULL_SCREEN_INDEX : 0;
+                cboPreset.SelectedIndex = (cboPreset.Items.Count > FULL_SCREEN_INDEX) ? FULL_SCREEN_INDEX : CUSTOM_ITEM_INDEX;
                 return;
             }
             for (int i = FULL_SCREEN_INDEX + 1; i < cboPreset.Items.Count; i++)
