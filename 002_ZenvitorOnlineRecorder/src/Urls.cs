@@ -19,7 +19,7 @@ namespace Zenvitor.OnlineRecorder
 
         public static string RecCloudAbout { get { return OnProductPage("about"); } }
 
-        public static string RecCloudUpload { get { return ProductPageWidthSlash + "user/upload/"; } }
+        public static string RecCloudUpload { get { return ProductPageWithSlash + "user/upload/"; } }
 
         public static string ShowMoreAbout { get { return OnProductPage("about"); } }
 
@@ -57,7 +57,7 @@ namespace Zenvitor.OnlineRecorder
         /// </summary>
         private static string OnProductPage(string relativePath)
         {
-            string page = ProductPageWidthSlash;
+            string page = ProductPageWithSlash;
             return page == "" ? "" : page + relativePath;
         }
 
@@ -65,7 +65,7 @@ namespace Zenvitor.OnlineRecorder
         /// Guarantees one trailing slash so relative paths like "about" join correctly; an empty
         /// product URL yields "" (there is no page to join to).
         /// </summary>
-        private static string ProductPageWidthSlash
+        private static string ProductPageWithSlash
         {
             get
             {
