@@ -157,7 +157,7 @@ namespace Zenvitor.Media.FFMpeg
             // A changed speed (pts_rate) changes the output's length by as much.
             duration = (long)(duration * task.pts_rate);
             // Duration is divided by 1000000, converting microseconds to seconds for the estimate.
-            estimate_covert_time = estimate_convert_duration(task.out_vcname, duration / 1000000, task.out_reso_w, task.out_reso_h, task.video_stream == -1 ? true : false);
+            estimate_covert_time = estimate_convert_duration(task.out_vcname, duration / 1000000, task.out_reso_w, task.out_reso_h, task.video_stream == -1);
         }
 
         /// <summary>
@@ -479,7 +479,7 @@ namespace Zenvitor.Media.FFMpeg
                                 }
                             }
                             s_y[p] = -1;
-                            index[i] = (int)p;
+                            index[i] = p;
                         }
 
                         for (i = 0; i < num_rects; ++i)

@@ -15,7 +15,7 @@ namespace Zenvitor.Media.FFMpeg
         private int video_thread(object arg)
         {
             AVPacket pkt = new AVPacket();
-            VideoState is1 = (VideoState)g_is;
+            VideoState is1 = g_is;
             int ret;
             IntPtr frame = AVUtil.av_frame_alloc();
 
@@ -833,7 +833,7 @@ namespace Zenvitor.Media.FFMpeg
 
         private int subtitle_thread(object arg)
         {
-            VideoState is1 = (VideoState)g_is;
+            VideoState is1 = g_is;
             SubPicture sp;
             AVPacket pkt;
             pkt = new AVPacket();

@@ -60,7 +60,7 @@ namespace Zenvitor.Media.FFMpeg
 
                 remaining_time = CommonClass.FFMIN<double>(remaining_time, is1.last_vis_time + rdftspeed - time);
             }
-            if (is1.video_alloc != false)
+            if (is1.video_alloc)
             {
                 int redisplay = 0;
                 bool queue_empty = false;

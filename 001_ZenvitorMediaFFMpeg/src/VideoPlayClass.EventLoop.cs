@@ -86,7 +86,7 @@ namespace Zenvitor.Media.FFMpeg
                                     {
                                         // Seeking needs an open format context; key events that
                                         // arrive before the context opens are dropped.
-                                        if (!(cur_stream.ic != IntPtr.Zero))
+                                        if (cur_stream.ic == IntPtr.Zero)
                                         {
                                             continue;
                                         }
@@ -96,17 +96,17 @@ namespace Zenvitor.Media.FFMpeg
                                         // current avio offset (whence 1 = SEEK_CUR).
                                         if (seek_by_bytes != 0)
                                         {
-                                            if (cur_stream.video_stream >= 0 && cur_stream.video_current_pos >= (long)0)
+                                            if (cur_stream.video_stream >= 0 && cur_stream.video_current_pos >= 0)
                                             {
                                                 pos = (double)cur_stream.video_current_pos;
                                             }
-                                            else if (cur_stream.audio_stream >= 0 && cur_stream.audio_pkt.pos >= (long)0)
+                                            else if (cur_stream.audio_stream >= 0 && cur_stream.audio_pkt.pos >= 0)
                                             {
                                                 pos = cur_stream.audio_pkt.pos;
                                             }
                                             else
                                             {
-                                                pos = AVFormatDll.avio_seek(ic.pb, (long)0, 1);
+                                                pos = AVFormatDll.avio_seek(ic.pb, 0, 1);
                                             }
                                             // incr arrives in seconds and is turned into bytes
                                             // here. With no known bit rate it uses 180000 bytes
@@ -232,10 +232,10 @@ namespace Zenvitor.Media.FFMpeg
                             // seek_bar_pos is a fraction from 0 to 1. Without a known duration it
                             // is mapped onto the file size in bytes. Example: 0.25 of a
                             // 40,000,000-byte file seeks to byte 10,000,000.
-                            if (seek_by_bytes != 0 || ic.duration <= (long)0)
+                            if (seek_by_bytes != 0 || ic.duration <= 0)
                             {
                                 size = AVFormatDll.avio_size(ic.pb);
-                                stream_seek(cur_stream, (long)((double)size * this.seek_bar_pos), (long)0, 1);
+                                stream_seek(cur_stream, (long)((double)size * this.seek_bar_pos), 0, 1);
                             }
                             else
                             {
@@ -251,7 +251,7 @@ namespace Zenvitor.Media.FFMpeg
                                 {
                                     ts = ts + ic.start_time;
                                 }
-                                stream_seek(cur_stream, ts, (long)0, 0);
+                                stream_seek(cur_stream, ts, 0, 0);
                             }
                             // Clears the end-of-playback flag so a stream that had finished can
                             // play again after the seek.

@@ -604,7 +604,7 @@ namespace Zenvitor.Media.FFMpeg
         /// </summary>
         int decode_interrupt_cb(IntPtr ctx)
         {
-            VideoState pis = (VideoState)g_is;
+            VideoState pis = g_is;
             return pis.abort_request;
         }
 
