@@ -14,7 +14,7 @@ using Zenvitor.Media.FFMpeg;
 namespace Zenvitor.Tests
 {
     /// <summary>
-    /// Part 001's jobs on real media: play, video to GIF, capture a picture, join, pictures to
+    /// Zenvitor.Media.FFMpeg's jobs on real media: play, video to GIF, capture a picture, join, pictures to
     /// video and 3D.
     /// </summary>
     public class MediaJobTests

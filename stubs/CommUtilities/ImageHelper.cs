@@ -1,5 +1,5 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): its ImageHelper class,
-// written from its caller in part 002 (VideoUploadingForm.cs: ImageFromFile(thumbnailFilePath),
+// written from its caller in the recorder (VideoUploadingForm.cs: ImageFromFile(thumbnailFilePath),
 // whose result becomes a PictureBox image).
 using System;
 using System.Drawing;

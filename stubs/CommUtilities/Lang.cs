@@ -1,5 +1,5 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): its Lang class, written
-// from its callers in part 002 (Get with one or three arguments, GetLangCode). It reads the
+// from its callers in the recorder (Get with one or three arguments, GetLangCode). It reads the
 // program's language files:
 //   <folder of the program>/Languages/<code>.lang   (e.g. Languages/en.lang, Languages/zh-CN.lang)
 //   UTF-8 (a BOM is allowed), one "Key=Value" a line, split at the first '='; key and value are

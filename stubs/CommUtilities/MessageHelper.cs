@@ -1,5 +1,5 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): its MessageHelper class,
-// written from its caller in part 002 (AppMainForm.cs: Send(launcherHandle, json), which tells the
+// written from its caller in the recorder (AppMainForm.cs: Send(launcherHandle, json), which tells the
 // launcher program, by the handle of its window, that the recorder is shown or is recording).
 // A message to a window of another program is a Windows message that Windows Forms under Mono
 // cannot deliver, so Send sends nothing; it only logs what it was given.

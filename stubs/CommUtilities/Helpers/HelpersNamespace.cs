@@ -1,4 +1,4 @@
-// Stand-in for the maker's Zenvitor.CommUtilities library (not available): part 002 names its namespace
+// Stand-in for the maker's Zenvitor.CommUtilities library (not available): the recorder names its namespace
 // Zenvitor.CommUtilities.Helpers only in a using directive (SignUpTipForm.cs) and calls nothing from it.
 // This empty type only makes the namespace exist so that the using directive compiles.
 namespace Zenvitor.CommUtilities.Helpers

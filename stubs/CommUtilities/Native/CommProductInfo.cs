@@ -1,5 +1,5 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): the CommProductInfo
-// class of its Native namespace, written from its caller in part 002 (Urls.PurchaseWithLogin:
+// class of its Native namespace, written from its caller in the recorder (Urls.PurchaseWithLogin:
 // GetUrlWithLoginInfo(Purchase, Account.Uid, Account.UserToken)). It only builds the address: the
 // user's id and token go into the query string; without them the address stays as it is.
 using System;

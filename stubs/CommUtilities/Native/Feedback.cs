@@ -1,5 +1,5 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): the Feedback class of
-// its Native namespace, written from its caller in part 002 (AppMainForm.cs: AddLogFile for each
+// its Native namespace, written from its caller in the recorder (AppMainForm.cs: AddLogFile for each
 // log and dump file, then SubmitFeedback). There is no feedback service here: like the upload
 // stand-in, SubmitFeedback keeps the listed files locally, copying them into a folder of its own
 // (Zenvitor/Feedback/<date-time> under the user's local application data), and logs where.

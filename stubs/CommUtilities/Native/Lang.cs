@@ -1,5 +1,5 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): the Lang class of its
-// Native namespace, written from its callers in part 002 (Get with one or three arguments, through
+// Native namespace, written from its callers in the recorder (Get with one or three arguments, through
 // "using Zenvitor.CommUtilities.Native;" and "using Lang = Zenvitor.CommUtilities.Native.Lang;").
 // It gives the same texts as Zenvitor.CommUtilities.Lang, which reads the language files.
 namespace Zenvitor.CommUtilities.Native

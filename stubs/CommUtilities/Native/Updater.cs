@@ -1,5 +1,5 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): the Updater class of
-// its Native namespace, written from its caller in part 002 (AppMainForm.CheckUpdate: CheckSilent
+// its Native namespace, written from its caller in the recorder (AppMainForm.CheckUpdate: CheckSilent
 // without a prompt, Check with the prompt that is shown when a new version exists). There is no
 // update service here: both checks find no update, so there is never anything to show.
 using log4net;

@@ -1,5 +1,5 @@
 // Stand-in for the maker's Zenvitor.CommUtilities library (not available): the INI class of its
-// Utils namespace, written from its caller in part 002 (Ini.cs: GetINI(section, key, default,
+// Utils namespace, written from its caller in the recorder (Ini.cs: GetINI(section, key, default,
 // path) and WriteINI(section, key, value, path)). It reads and writes the INI file itself, the way
 // Windows' private profile functions do: "[Section]" headers and "Key=Value" lines, names matched
 // without regard to case, values trimmed (one pair of enclosing quotes dropped), lines starting

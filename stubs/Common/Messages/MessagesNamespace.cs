@@ -1,4 +1,4 @@
-// Stand-in for the maker's Zenvitor.Common library (not available): part 002 names its namespace
+// Stand-in for the maker's Zenvitor.Common library (not available): the recorder names its namespace
 // Zenvitor.Common.Messages only in a using directive (FreeRecorder.cs) and calls nothing from it.
 // This empty type only makes the namespace exist so that the using directive compiles.
 namespace Zenvitor.Common.Messages
