@@ -14,8 +14,8 @@ using Zenvitor.Media.FFMpeg;
 namespace Zenvitor.Tests
 {
     /// <summary>
-    /// Zenvitor.Media.FFMpeg's jobs on real media: play, video to GIF, capture a picture, join, pictures to
-    /// video and 3D.
+    /// Zenvitor.Media.FFMpeg's jobs on real media: play, video to GIF, capture a picture, join,
+    /// pictures to video and 3D.
     /// </summary>
     public class MediaJobTests
     {
