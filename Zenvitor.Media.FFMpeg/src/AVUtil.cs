@@ -407,6 +407,9 @@ namespace Zenvitor.Media.FFMpeg
         [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]
         public static extern void av_frame_unref(IntPtr frame);
 
+        [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]
+        public static extern int av_frame_make_writable(IntPtr frame);
+
         /// <summary>
         /// Allocates the planes for the format/width/height (or nb_samples/channel layout) already
         /// set on the frame.

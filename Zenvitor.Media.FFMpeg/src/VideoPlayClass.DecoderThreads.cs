@@ -174,9 +174,13 @@ namespace Zenvitor.Media.FFMpeg
                             // its start delay, which is given in milliseconds.
                             if (pts >= sp.pts + ((float)sp.sub.start_display_time / 1000))
                             {
-                                // Alias the decoded frame's plane pointers, so the subtitle is
-                                // blended into the frame's own pixels before the frame enters the
-                                // filter graph; any burned-in text filter then draws on top of it.
+                                // The decoder may still read this frame's buffers for later
+                                // frames, so they are made the frame's own first. Then alias its
+                                // plane pointers, so the subtitle is blended into the frame's own
+                                // pixels before the frame enters the filter graph; any burned-in
+                                // text filter then draws on top of it.
+                                AVUtil.av_frame_make_writable(frame);
+                                tmp_frame = (AVFrame)Marshal.PtrToStructure(frame, typeof(AVFrame));
                                 pict = new AVPicture() { data = tmp_frame.data, linesize = tmp_frame.linesize };
                                  rects = null;
                                  subrect = null;
@@ -220,13 +224,11 @@ namespace Zenvitor.Media.FFMpeg
                                         if (cont_height > 0)
                                         {
                                             // Selection sort by original y: each pass takes the
-                                            // smallest unused position and marks it -1. j is not
-                                            // reset between passes, so a later pass can find
-                                            // nothing smaller and reuse the previous n.
-                                            j = int.MaxValue;
+                                            // smallest unused position and marks it -1.
                                             n = 0;
                                             for (i = 0; i < sp.sub.num_rects; i++)
                                             {
+                                                j = int.MaxValue;
                                                 for (j2 = 0; j2 < sp.sub.num_rects; j2++)
                                                 {
                                                     if (position[j2] != -1 && position[j2] < j)

@@ -460,7 +460,7 @@ namespace Zenvitor.Media.FFMpeg
                 {
                     if (codec_type == AVMediaType.AVMEDIA_TYPE_SUBTITLE)
                     {
-                        num = -1;
+                        num = num1 = -1;
                         is1.last_subtitle_stream = -1;
                         break;
                     }
@@ -518,7 +518,7 @@ namespace Zenvitor.Media.FFMpeg
             while (true);
             // The old component is closed before the new one opens, so both never run at once.
             stream_component_close(is1, codec_type);
-            stream_component_open(is1, num);
+            stream_component_open(is1, num1);
         }
 
         private void toggle_audio_display(VideoState is1)
@@ -1245,7 +1245,7 @@ namespace Zenvitor.Media.FFMpeg
         private int opt_default(OptionsContext optctx, string opt, string arg, BaseClass obj)
         {
 
-            return FFmpegOption.opt_default(null, null, null, this);
+            return FFmpegOption.opt_default(null, opt, arg, this);
         }
 
         private int opt_sync(OptionsContext optctx, string opt, string arg, BaseClass obj)
