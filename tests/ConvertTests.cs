@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading;
 using Xunit;
 using Zenvitor.Media.FFMpeg;
@@ -19,6 +20,21 @@ namespace Zenvitor.Tests
             task.out_vcname = "libx264";
             task.out_acname = "aac";
             return task;
+        }
+
+        /// <summary>Runs f where numbers are written with a decimal comma.</summary>
+        static int InCommaLocale(System.Func<int> f)
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                return f();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -106,13 +122,38 @@ namespace Zenvitor.Tests
             Media.Run("ffmpeg", "-v error -f lavfi -i sine -t 2.05 -ac 2 \"" + wav + "\"");
             var task = new ConvertTask { in_file = wav, out_file = Media.Out("black.mp4"), concat_type = ConcatType.VideoAndAudio, out_vcname = "libx264", out_acname = "aac", out_reso_w = 320, out_reso_h = 240 };
             Assert.Equal(0, CommonClass.CheckInputMedia(task));
+            task.out_framerate = 12.5;
             var vc = new VideoConvert();
             vc.ResourceCleanupRegister(task);
 
-            Assert.True(vc.VideoConvertInit(task) >= 0);
+            Assert.True(InCommaLocale(() => vc.VideoConvertInit(task)) >= 0);
 
             Assert.Equal("video,audio", Media.Streams(task.out_file));
             Assert.InRange(Media.Probe(task.out_file).duration, 2.0, 2.15);
+        }
+
+        [Fact]
+        public void ALateClipOfASecondSoundTrackWithADelayAndATextConvertsUnderACommaLocale()
+        {
+            // Black for the first second, white after; two sound tracks.
+            string mkv = Media.Out("late.mkv");
+            Media.Run("ffmpeg", "-v error -f lavfi -i \"color=c=black:s=160x120:r=25:d=3,geq=lum='if(lt(T,1),0,255)':cb=128:cr=128\" -f lavfi -i sine -f lavfi -i sine=f=1000 -map 0 -map 1 -map 2 -t 3 \"" + mkv + "\"");
+            var task = new ConvertTask { in_file = mkv, out_file = Media.Out("late.mp4"), out_vcname = "libx264", out_acname = "aac" };
+            Assert.Equal(0, CommonClass.CheckInputMedia(task));
+            task.audio_stream = 2;
+            task.volume = 200;
+            task.adelay = 300000;
+            task.concat_type = ConcatType.VideoAndAudio;
+            task.clip_time_list = new List<ClipTime> { new ClipTime { start_time = 1000000, clip_duration = 1500000 } };
+            task.list_water_text = new List<VFDrawText> { new VFDrawText { StartTime = 0.5, EndTime = 1.5, Text = "Hi" } };
+            var vc = new VideoConvert();
+            vc.ResourceCleanupRegister(task);
+
+            Assert.True(InCommaLocale(() => vc.VideoConvertInit(task)) >= 0);
+
+            Assert.Equal("video,audio", Media.Streams(task.out_file));
+            using (var frame = Media.Frame(task.out_file, 0.1))
+                Assert.InRange(frame.GetPixel(150, 110).GetBrightness(), 0.9, 1);
         }
 
         [Fact]

@@ -562,11 +562,11 @@ namespace Zenvitor.Media.FFMpeg
         /// <summary>
         /// Runs one packet (buf, buf_size) through the filter of bsfc, an AVBitStreamFilterContext
         /// whose filter is a 5.1 AVBitStreamFilter; its priv_data holds the AVBSFContext, made from
-        /// avctx on first use. poutbuf points to where the address of the filtered data (a new
-        /// av_malloc'd buffer) is stored, poutbuf_size receives its size. Returns 1 when a packet
+        /// avctx on first use. poutbuf receives the address of the filtered data (a new
+        /// av_malloc'd buffer), poutbuf_size its size. Returns 1 when a packet
         /// came out, 0 when none did, or a negative error.
         /// </summary>
-        public static int av_bitstream_filter_filter(IntPtr bsfc, ref AVCodecContext avctx, string args, IntPtr poutbuf, ref int poutbuf_size, IntPtr buf, int buf_size, int keyframe)
+        public static int av_bitstream_filter_filter(IntPtr bsfc, ref AVCodecContext avctx, string args, ref IntPtr poutbuf, ref int poutbuf_size, IntPtr buf, int buf_size, int keyframe)
         {
             AVBitStreamFilterContext c = (AVBitStreamFilterContext)Marshal.PtrToStructure(bsfc, typeof(AVBitStreamFilterContext));
             int ret;
@@ -595,8 +595,7 @@ namespace Zenvitor.Media.FFMpeg
             if ((ret = av_bsf_send_packet(c.priv_data, ref pkt)) < 0)
                 return ret;
 
-            if (poutbuf != IntPtr.Zero)
-                Marshal.WriteIntPtr(poutbuf, IntPtr.Zero);
+            poutbuf = IntPtr.Zero;
             poutbuf_size = 0;
 
             ret = av_bsf_receive_packet(c.priv_data, ref pkt);
@@ -615,8 +614,7 @@ namespace Zenvitor.Media.FFMpeg
             Marshal.Copy(pkt.data, bytes, 0, pkt.size);
             Marshal.Copy(bytes, 0, outbuf, pkt.size);
             poutbuf_size = pkt.size;
-            if (poutbuf != IntPtr.Zero)
-                Marshal.WriteIntPtr(poutbuf, outbuf);
+            poutbuf = outbuf;
             av_packet_unref(ref pkt);
 
             // Whatever else came out cannot be returned.

@@ -976,7 +976,7 @@ namespace Zenvitor.Media.FFMpeg
                         cmdargv.Add(cmdTime);
                         if (task.video_stream == -1)
                         {
-                            cmdTime = string.Format("color=c=black:s={0}x{1}:r={2}:sar={0}/{1}:duration={3}", task.out_reso_w, task.out_reso_h, Math.Abs(task.out_framerate - 0) > 0.000001 ? task.out_framerate : Math.Abs(task.in_framerate - 0) > 0.000001 ? task.in_framerate : 25, CommonClass.ConvertToSeconds(duration));
+                            cmdTime = string.Format(CultureInfo.InvariantCulture, "color=c=black:s={0}x{1}:r={2}:sar={0}/{1}:duration={3}", task.out_reso_w, task.out_reso_h, Math.Abs(task.out_framerate - 0) > 0.000001 ? task.out_framerate : Math.Abs(task.in_framerate - 0) > 0.000001 ? task.in_framerate : 25, CommonClass.ConvertToSeconds(duration));
                             cmdargv.Add(cmdTime);
                             asf_flag = "v";
                         }
@@ -996,7 +996,7 @@ namespace Zenvitor.Media.FFMpeg
                         cmdargv.Add("lavfi");
                         cmdTime = "-i";
                         cmdargv.Add(cmdTime);
-                        cmdTime = string.Format("color=c=black:s={0}x{1}:r={2}:sar={0}/{1}:duration={3}", task.out_reso_w, task.out_reso_h, Math.Abs(task.out_framerate - 0) > 0.000001 ? task.out_framerate : Math.Abs(task.in_framerate - 0) > 0.000001 ? task.in_framerate : 25, CommonClass.ConvertToSeconds(duration));
+                        cmdTime = string.Format(CultureInfo.InvariantCulture, "color=c=black:s={0}x{1}:r={2}:sar={0}/{1}:duration={3}", task.out_reso_w, task.out_reso_h, Math.Abs(task.out_framerate - 0) > 0.000001 ? task.out_framerate : Math.Abs(task.in_framerate - 0) > 0.000001 ? task.in_framerate : 25, CommonClass.ConvertToSeconds(duration));
                             cmdargv.Add(cmdTime);
                         task.video_stream = 0;
                     }
@@ -1092,7 +1092,7 @@ namespace Zenvitor.Media.FFMpeg
                         }
                         else
                         {
-                            cmdargv.Add(string.Format(CultureInfo.InvariantCulture, "[a{0}]", audio_index));
+                            cmdargv.Add("[a0]");
                         }
                     }
                 }
@@ -1176,8 +1176,8 @@ namespace Zenvitor.Media.FFMpeg
                     {
                         cmdTime = "-ss";
                         cmdargv.Add(cmdTime);
-                        long starttime = 0;
-                        // When there is a positive audio delay, the first clip keeps start 0.
+                        long starttime = _clip_time_list[i].start_time;
+                        // When there is a positive audio delay, the first clip keeps its start.
                         // Every later clip starts adelay earlier, clamped to 0, and is read adelay
                         // longer. This lets the trim and adelay filters cut both streams back into
                         // step. A negative delay keeps the start unchanged but still lengthens

@@ -2370,8 +2370,18 @@ namespace Zenvitor.Media.FFMpeg
             {
                 AVBitStreamFilterContext bsfc_contenxt = (AVBitStreamFilterContext)Marshal.PtrToStructure(bsfc, typeof(AVBitStreamFilterContext));
                 AVPacket new_pkt = pkt;
-                int filtered = AVCodecDll.av_bitstream_filter_filter(bsfc, ref codec_context, null, new_pkt.data, ref new_pkt.size,
+                int filtered = AVCodecDll.av_bitstream_filter_filter(bsfc, ref codec_context, null, ref new_pkt.data, ref new_pkt.size,
                                                         pkt.data, pkt.size, pkt.flags & AVUtil.AV_PKT_FLAG_KEY);
+                // Filtered data replaces the packet's, in a buffer of its own; the side data
+                // moves with it.
+                if (filtered > 0)
+                {
+                    pkt.side_data = IntPtr.Zero;
+                    pkt.side_data_elems = 0;
+                    AVCodecDll.av_free_packet(ref pkt);
+                    new_pkt.buf = AVUtil.av_buffer_create(new_pkt.data, new_pkt.size, AVUtil.av_buffer_default_free, IntPtr.Zero, 0);
+                    pkt = new_pkt;
+                }
                 bsfc = bsfc_contenxt.next;
             }
 
