@@ -35,7 +35,7 @@ namespace Zenvitor.Media.FFMpeg
         [DllImport("kernel32.dll")]
         public static extern bool GetVersionEx(ref OSVERSIONINFOEX lpVersionInfo);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("user32.dll")]
         public static extern int GetSystemMetrics(int nIndex);
 
         /// <summary>
@@ -707,7 +707,7 @@ namespace Zenvitor.Media.FFMpeg
             IntPtr dst_ptr = IntPtr.Zero;
 
             int ixe = AVUtil.av_image_get_linesize(pix_fmt, 1, 0);
-            int linesize1 = AVUtil.av_image_get_linesize(pix_fmt, src_pic.linesize[0], 0);
+            int linesize1 = src_pic.linesize[0];
             int linesize2 = AVUtil.av_image_get_linesize(pix_fmt, width, 0);
             for (i = top; i < top + height; i++)
             {
@@ -1653,7 +1653,8 @@ namespace Zenvitor.Media.FFMpeg
             IntPtr filt_out = IntPtr.Zero;
             string font_path = CommonClass.GetFontCachePath(Application.StartupPath.ToString() + "\\etc\\fonts\\fonts.conf");
 
-            if (!File.Exists("test.srt"))
+            string srt_path = Path.Combine(Application.StartupPath, "test.srt");
+            if (!File.Exists(srt_path))
             {
                 if (am != null)
                 {
@@ -1671,7 +1672,7 @@ namespace Zenvitor.Media.FFMpeg
 
                     CommonClass.SetCachePath(font_path);
                     filter_graph = AVFilterDll.avfilter_graph_alloc();
-                    SubtitleInfo sub_info = new SubtitleInfo() { subtitles_path = "test.srt" };
+                    SubtitleInfo sub_info = new SubtitleInfo() { subtitles_path = srt_path };
                     
                     buffersink_ctx = IntPtr.Zero;
                     filt_out = IntPtr.Zero;
@@ -1680,7 +1681,7 @@ namespace Zenvitor.Media.FFMpeg
                     if (ret >= 0)
                     {
                         buffersink_ctx = filt_out;
-                        ret = AVUtil.init_ass_new2(filter_graph, "subtitles", "test.srt", ref sub_info.subtitle_params, ref buffersink_ctx, 0, 0, 1);
+                        ret = AVUtil.init_ass_new2(filter_graph, "subtitles", "'" + srt_path + "'", ref sub_info.subtitle_params, ref buffersink_ctx, 0, 0, 1);
                     }
                     AVFilterDll.avfilter_graph_free(ref filter_graph);
                     if (am != null)
@@ -1943,14 +1944,14 @@ namespace Zenvitor.Media.FFMpeg
                         {
                             if (CommonClass.CompareDouble(drawtext.EndTime, drawtext.StartTime) > 0)
                             {
-                                str = string.Format("{0}-{1} [enter] drawtext reinit '{2}',", drawtext.StartTime, drawtext.EndTime, text);
+                                str = string.Format(CultureInfo.InvariantCulture, "{0}-{1} [enter] drawtext reinit '{2}',", drawtext.StartTime, drawtext.EndTime, text);
                                 sw.WriteLine(str);
                                 str = string.Format("        [leave] drawtext reinit 'text=';");
                                 sw.WriteLine(str);
                             }
                             else if (CommonClass.CompareDouble(drawtext.EndTime, 0) == 0)
                             {
-                                str = string.Format("{0} [enter] drawtext reinit '{1}';", drawtext.StartTime, text);
+                                str = string.Format(CultureInfo.InvariantCulture, "{0} [enter] drawtext reinit '{1}';", drawtext.StartTime, text);
                                 sw.WriteLine(str);
                             }
                         }
