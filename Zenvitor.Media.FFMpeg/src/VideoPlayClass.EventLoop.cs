@@ -1237,6 +1237,18 @@ namespace Zenvitor.Media.FFMpeg
             }
         }
 
+        /// <summary>
+        /// Sets the stream number wanted for type, read as an OPT_INT field is.
+        /// </summary>
+        private int opt_wanted_stream(AVMediaType type, string opt, string arg)
+        {
+            double num;
+            if (CMDUtils.parse_number_or_die(opt, arg, OptionDef.OPT_INT, int.MinValue, int.MaxValue, out num) < 0)
+                return -1;
+            wanted_stream[(int)type] = (int)num;
+            return 0;
+        }
+
         private int opt_frame_pix_fmt(OptionsContext optctx, string opt, string arg, BaseClass obj)
         {
             return FFmpegOption.opt_default(null, "pixel_format", arg, this);
